@@ -1,0 +1,56 @@
+using System.Collections.Generic;
+using System.Linq;
+using Assets.FenvilorLib.Unity3D.Timer;
+
+namespace phonics.Scripts.Pages.WackMole
+{
+    /// <summary>
+    /// Base class for the whack-a-mole variants. It shares the page's moles and mole timer, and it
+    /// keeps the tap block, which StartGame clears.
+    /// </summary>
+    public abstract class WackMoleGameBase
+    {
+        protected readonly WackMolePage WackMolePage;
+        protected System.Action OnFinish;
+        protected readonly List<Mole> Moles;
+        private readonly DispatcherTimer _molesTimer;
+        protected bool BlockedTaps;
+
+        protected WackMoleGameBase(WackMolePage wackMolePage, System.Action onFinish)
+        {
+            WackMolePage = wackMolePage;
+            Moles = wackMolePage.Moles;
+            _molesTimer = wackMolePage.MoleTimer;
+            OnFinish = onFinish;
+        }
+
+        public abstract void ShowGameConponents();
+        public abstract void HideGameConponents();
+        public virtual void StartGame()
+        {
+            BlockedTaps = false;
+        }
+
+        /// <summary>
+        /// Despite the name, this sends down the moles that are currently active.
+        /// </summary>
+        public void HideInactiveMoles()
+        {
+            Moles.Where(m => m.IsActive).ToList().ForEach(m => m.MoveDownAnimation());
+        }
+
+        public void StartMolesTimer()
+        {
+            _molesTimer.Begin();
+        }
+
+        public void StopMolesTimer()
+        {
+            _molesTimer.Stop();
+        }
+
+        public abstract string GetNextLetter();
+        
+        public abstract void OnMoleTap(Mole mole);
+    }
+}
