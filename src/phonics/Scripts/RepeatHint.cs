@@ -19,13 +19,13 @@ namespace phonics.Scripts
         private readonly int _maxRepeatCount;
         private int _currentRepeatCount;
 
-        public RepeatHint(GameObject parentGo, TimeSpan firstInterval, TimeSpan regularInterval, int maxRepeatCount, Func<TimeSpan> actionWithLength)
+        public RepeatHint(GameObject parentGo, TimeSpan firstInterval, TimeSpan regularInterval, int hintNumber, Func<TimeSpan> timerAction)
         {
             _firstInterval = firstInterval;
             _regularInterval = regularInterval;
-            _maxRepeatCount = maxRepeatCount;
+            _maxRepeatCount = hintNumber;
 
-            _actionWithLength = actionWithLength;
+            _actionWithLength = timerAction;
 
             _dt = parentGo.AddComponent<DispatcherTimer>();
             _dt.Interval = firstInterval;

@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Assets.FenvilorLib.Unity3D.Application.EntryPointBase;
+using static Assets.FenvilorLib.Unity3D.Application.EntryPointBase;
 using Boomlagoon.JSON;
 using phonics.Scripts.Pages;
 using phonics.Scripts.Pages.Rewards;

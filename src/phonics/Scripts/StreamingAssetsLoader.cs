@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
-using Assets.FenvilorLib.Unity3D.Application.EntryPointBase;
+using static Assets.FenvilorLib.Unity3D.Application.EntryPointBase;
 using Assets.FenvilorLib.Unity3D.NGUI.Pages;
 using Assets.FenvilorLib.Unity3D.Pages.ResourcesLoader;
 using UnityEngine;
@@ -31,8 +31,8 @@ namespace phonics.Scripts
         /// </summary>
         public void Init()
         {
-            _loader = (ResourcesLoaderStreamingAssets) Application.EntryPointBase.ResourcesLoader;
-            var firstPage = Application.EntryPointBase.Current.StartPage;
+            _loader = (ResourcesLoaderStreamingAssets) Application.ResourcesLoader;
+            var firstPage = Application.Current.StartPage;
             var rule = Rules.FirstOrDefault(r => r.Page == firstPage);
             _loader.LoadBundles(rule.Bundles);
             InitNavigationControllerActions();
@@ -48,7 +48,7 @@ namespace phonics.Scripts
             {
                 return;
             }
-            _navController = (CurtainsNavigationController)Application.EntryPointBase.NavigationController;
+            _navController = (CurtainsNavigationController)Application.NavigationController;
             if (_navController != null)
             {
                 _navController.OnLoadPage = OnPageLoad;

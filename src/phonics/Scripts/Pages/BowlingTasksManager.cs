@@ -1,5 +1,5 @@
 using System.Collections.Generic;
-using Assets.FenvilorLib.Unity3D.Application.EntryPointBase;
+using static Assets.FenvilorLib.Unity3D.Application.EntryPointBase;
 using UnityEngine;
 using phonics.Scripts.Pages.Bowling;
 using phonics.Scripts.Pages.Rewards;

@@ -25,6 +25,7 @@ namespace phonics.Scripts.Pages
     using NGUI.Scripts.UI;
 
     using Debug = UnityEngine.Debug;
+    using Application = phonics.Scripts.Application;
 
     public class BuildLetterBlocksPage : RewardablePageBase
     {
@@ -338,7 +339,7 @@ namespace phonics.Scripts.Pages
 
             InitRepeatNextButtonHintHand();
 
-            LampsManager.OnLamps(false);
+            LampsManager.OnLamps(false, null);
 
             Application.AppMediaPlayer.BackgroundMusicTurnVolumeOff();
             Application.AppMediaPlayer.PlayParkAmbience();
@@ -731,7 +732,7 @@ namespace phonics.Scripts.Pages
                 TouchReporter.enabled = true;
                 _allowHookAnswer = true;
             }
-        }));
+        }, TimeSpan.Zero));
 };
             delayTimeForLamps.Begin();
 

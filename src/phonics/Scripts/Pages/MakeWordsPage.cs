@@ -241,7 +241,7 @@ namespace phonics.Scripts.Pages
                 _isFinalAnimationProcessing = true;
                 AnimateUpdateProgressBar(() =>
                 {
-                    Curtan.OpenAnimation();
+                    Curtan.OpenAnimation(null);
                     Hands.UpHandsAnimation();
                     // Sequence: progress bar, curtain opens, word after 3.1 s, each letter in
                     // turn, word again after 0.25 s, then voice on touch returns and the next step

@@ -10,9 +10,8 @@ using Assets.FenvilorLib.Unity3D.Popup;
 using NGUI.Scripts.Internal;
 using NGUI.Scripts.Interaction;
 using NGUI.Scripts.UI;
-using phonics.Scripts.Application;
+using static phonics.Scripts.Application;
 using UnityEngine;
-using Application = phonics.Scripts.Application.Application;
 
 namespace phonics.Scripts.Pages
 {

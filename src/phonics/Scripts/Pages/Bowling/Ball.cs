@@ -1,5 +1,6 @@
 using System;
 using Assets.FenvilorLib.Unity3D.Animations;
+using EasingFunction = Assets.FenvilorLib.Unity3D.Animations.EasingFunction;
 using Assets.FenvilorLib.Unity3D.Timer;
 using NGUI.Scripts.UI;
 using UnityEngine;

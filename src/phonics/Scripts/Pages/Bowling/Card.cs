@@ -1,6 +1,6 @@
 using System;
 using Assets.FenvilorLib.Unity3D.Animations;
-using Assets.FenvilorLib.Unity3D.Application.EntryPointBase;
+using static Assets.FenvilorLib.Unity3D.Application.EntryPointBase;
 using NGUI.Scripts.UI;
 using UnityEngine;
 

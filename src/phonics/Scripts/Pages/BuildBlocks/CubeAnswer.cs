@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using Assets.FenvilorLib.Unity3D.Animations;
-using Assets.FenvilorLib.Unity3D.Application.EntryPointBase;
+using static Assets.FenvilorLib.Unity3D.Application.EntryPointBase;
 using NGUI.Scripts.UI;
 using UnityEngine;
 

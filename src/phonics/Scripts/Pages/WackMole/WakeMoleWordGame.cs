@@ -156,7 +156,7 @@ namespace phonics.Scripts.Pages.WackMole
                 // uses the value for this word.
                 var passedLevels = WordSolved();
 
-                mole.OnLampAndMoveDown();
+                mole.OnLampAndMoveDown(true);
                 // The correct letter is read before the callbacks call GoToNextTask, which would
                 // change it.
                 MiddleLabel.text = GetCorrectLetter();

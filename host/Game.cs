@@ -1,0 +1,318 @@
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.Linq;
+using System.Reflection;
+using Assets.FenvilorLib.Unity3D.Application;
+using Assets.FenvilorLib.Unity3D.Modulario;
+using Assets.FenvilorLib.Unity3D.NGUI.Pages;
+using NGUI.Scripts.Internal;
+using NGUI.Scripts.UI;
+using UnityEngine;
+
+namespace Host
+{
+    /// <summary>
+    /// Unity's part of a run: the scene, the frame loop and the typed commands. Every line the
+    /// game prints goes to <see cref="Output"/> (the console unless a caller sets it).
+    /// </summary>
+    public class Game
+    {
+        #region Fields & Properties
+        /// <summary>Mouse steps of a drag or a swipe.</summary>
+        private const int DragSteps = 10;
+
+        private readonly List<string> _lines = new List<string>();
+        private SceneBuilder _scene;
+        private object _shownPage;
+
+        /// <summary>Every line printed since the start.</summary>
+        public IList<string> Lines { get { return _lines; } }
+
+        /// <summary>Called with every printed line, besides keeping it in <see cref="Lines"/>.</summary>
+        public Action<string> Output = Console.WriteLine;
+
+        public SceneBuilder Scene { get { return _scene; } }
+        #endregion
+
+        #region Start
+        /// <summary>
+        /// Resets the engine, builds the scene and lets the entry point show its start page.
+        /// </summary>
+        public void Start()
+        {
+            EngineStub.Reset();
+            EngineStub.Output = Print;
+            TasksManagerBase.ExerciseCompleted += OnExerciseCompleted;
+            _scene = new SceneBuilder();
+            _scene.Build();
+            Frames(2);
+        }
+
+        private void OnExerciseCompleted(TasksManagerBase tasksManager)
+        {
+            Print("exercise complete " + tasksManager.GetType().Name);
+        }
+
+        private void Print(string line)
+        {
+            _lines.Add(line);
+            if (Output != null)
+            {
+                Output(line);
+            }
+        }
+        #endregion
+
+        #region Commands
+        /// <summary>
+        /// Runs one typed command; false on "quit".
+        /// </summary>
+        public bool Execute(string command)
+        {
+            var parts = command.Trim().Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
+            if (parts.Length == 0 || parts[0].StartsWith("#"))
+            {
+                return true;
+            }
+            try
+            {
+                switch (parts[0])
+                {
+                    case "tap":
+                        Tap(Find(parts[1]));
+                        break;
+                    case "drag":
+                        Drag(Find(parts[1]), ScreenCentre(Find(parts[2])));
+                        break;
+                    case "swipe":
+                        var from = Find(parts[1]);
+                        Drag(from, ScreenCentre(from) + new Vector3(Number(parts[2]), Number(parts[3])));
+                        break;
+                    case "wait":
+                        Wait(Number(parts[1]));
+                        break;
+                    case "show":
+                        Show();
+                        break;
+                    case "key":
+                        UnityEngine.Input.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), parts[1], true));
+                        Frames(2);
+                        break;
+                    case "module":
+                        Module(parts[1], parts.Skip(2));
+                        break;
+                    case "quit":
+                        return false;
+                    default:
+                        Print("error unknown command " + parts[0]);
+                        break;
+                }
+            }
+            catch (HostException e)
+            {
+                Print("error " + e.Message);
+            }
+            return true;
+        }
+
+        /// <summary>Runs several commands, one after another.</summary>
+        public void Run(params string[] commands)
+        {
+            foreach (var command in commands)
+            {
+                Execute(command);
+            }
+        }
+
+        private static float Number(string text)
+        {
+            return float.Parse(text, CultureInfo.InvariantCulture);
+        }
+
+        private void Tap(GameObject target)
+        {
+            var position = ScreenCentre(target);
+            UnityEngine.Input.SetMouse(position, false);
+            Frames(1);
+            UnityEngine.Input.SetMouse(position, true);
+            Frames(1);
+            UnityEngine.Input.SetMouse(position, false);
+            Frames(2);
+        }
+
+        private void Drag(GameObject target, Vector3 to)
+        {
+            var from = ScreenCentre(target);
+            UnityEngine.Input.SetMouse(from, false);
+            Frames(1);
+            UnityEngine.Input.SetMouse(from, true);
+            Frames(1);
+            for (var i = 1; i <= DragSteps; i++)
+            {
+                UnityEngine.Input.SetMouse(Vector3.Lerp(from, to, (float)i / DragSteps), true);
+                Frames(1);
+            }
+            UnityEngine.Input.SetMouse(to, false);
+            Frames(2);
+        }
+
+        /// <summary>Runs the frame loop for that much game time.</summary>
+        public void Wait(float seconds)
+        {
+            Frames(Mathf.Max(1, Mathf.CeilToInt(seconds / EngineStub.FrameTime)));
+        }
+
+        private void Frames(int count)
+        {
+            for (var i = 0; i < count; i++)
+            {
+                EngineStub.Frame();
+                ReportPage();
+            }
+        }
+
+        /// <summary>Prints "page NAME" whenever the page on top of the navigation stack changes.</summary>
+        private void ReportPage()
+        {
+            var page = ActivePage();
+            if (page != null && !ReferenceEquals(page, _shownPage))
+            {
+                _shownPage = page;
+                Print("page " + page.name);
+            }
+        }
+
+        private static MonoBehaviour ActivePage()
+        {
+            var controller = EntryPointBase.NavigationController;
+            if (controller == null || controller.ActivPage() == null)
+            {
+                return null;
+            }
+            return controller.ActivPage() as MonoBehaviour;
+        }
+
+        private static Vector3 ScreenCentre(GameObject target)
+        {
+            var widget = target.GetComponent<UIWidget>();
+            var world = target.transform.position;
+            if (widget != null)
+            {
+                var corners = widget.worldCorners;
+                world = (corners[0] + corners[2]) * 0.5f;
+            }
+            var camera = UICamera.mainCamera ?? Camera.main;
+            var screen = camera.WorldToScreenPoint(world);
+            return new Vector3(screen.x, screen.y, 0f);
+        }
+        #endregion
+
+        #region Finding and showing
+        /// <summary>
+        /// The active object with that name, looked for first under the active page.
+        /// </summary>
+        public GameObject Find(string name)
+        {
+            var candidates = EngineStub.AllObjects.Where(o => o != null && o.activeInHierarchy && o.name == name).ToList();
+            if (candidates.Count == 0)
+            {
+                throw new HostException("no active object " + name);
+            }
+            var page = ActivePage();
+            var onPage = page == null ? null : candidates.FirstOrDefault(o => IsUnder(o.transform, page.transform));
+            return onPage ?? candidates.Last();
+        }
+
+        private static bool IsUnder(Transform child, Transform parent)
+        {
+            for (var t = child; t != null; t = t.parent)
+            {
+                if (t == parent)
+                {
+                    return true;
+                }
+            }
+            return false;
+        }
+
+        /// <summary>
+        /// Prints the active page and each active object under it that the scene or the game
+        /// named, with the text, sprite or texture it shows; then the active objects outside the
+        /// pages, such as popups.
+        /// </summary>
+        private void Show()
+        {
+            var page = ActivePage();
+            Print("page " + (page == null ? "none" : page.name));
+            foreach (var obj in EngineStub.AllObjects.Where(o => o != null && o.activeInHierarchy && o.transform.parent != null))
+            {
+                if (page != null && (obj == page.gameObject || !IsUnder(obj.transform, page.transform)) && !_scene.IsOverlay(obj))
+                {
+                    continue;
+                }
+                Print("  " + Describe(obj));
+            }
+        }
+
+        private static string Describe(GameObject obj)
+        {
+            var text = obj.name;
+            var label = obj.GetComponent<UILabel>();
+            if (label != null)
+            {
+                text += " text=\"" + label.text + "\"";
+            }
+            var sprite = obj.GetComponent<UISprite>();
+            if (sprite != null && !string.IsNullOrEmpty(sprite.spriteName))
+            {
+                text += " sprite=" + sprite.spriteName;
+            }
+            var texture = obj.GetComponent<UITexture>();
+            if (texture != null && texture.mainTexture != null)
+            {
+                text += " texture=" + texture.mainTexture.name;
+            }
+            return text;
+        }
+        #endregion
+
+        #region Module
+        /// <summary>
+        /// The module host's part: creates the tasks manager, sets its fields, hands it to its
+        /// page and shows that page.
+        /// </summary>
+        private void Module(string typeName, IEnumerable<string> assignments)
+        {
+            var type = typeof(phonics.Scripts.Application).Assembly.GetTypes()
+                .FirstOrDefault(t => t.Name == typeName && typeof(TasksManagerBase).IsAssignableFrom(t));
+            if (type == null)
+            {
+                throw new HostException("no tasks manager " + typeName);
+            }
+            var tasksManager = (TasksManagerBase)ScriptableObject.CreateInstance(type);
+            foreach (var assignment in assignments)
+            {
+                var pair = assignment.Split(new[] { '=' }, 2);
+                SceneBuilder.SetValue(tasksManager, pair[0], pair.Length > 1 ? pair[1] : "");
+            }
+            var page = _scene.PageFor(type);
+            if (page == null)
+            {
+                throw new HostException("no page for " + typeName);
+            }
+            ((IModule)page).SetTasksManager(tasksManager);
+            EntryPointBase.NavigationController.NavitageTo(page);
+            Frames(2);
+        }
+        #endregion
+    }
+
+    /// <summary>A command that cannot be carried out; printed as "error ...".</summary>
+    public class HostException : Exception
+    {
+        public HostException(string message) : base(message)
+        {
+        }
+    }
+}

@@ -1,0 +1,357 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Globalization;
+using System.Linq;
+using System.Reflection;
+using Assets.FenvilorLib.Unity3D.Application;
+using Assets.FenvilorLib.Unity3D.Modulario;
+using Assets.FenvilorLib.Unity3D.NGUI.Pages;
+using NGUI.Scripts.Internal;
+using NGUI.Scripts.UI;
+using phonics.Scripts.Pages;
+using UnityEngine;
+
+namespace Host
+{
+    /// <summary>
+    /// Builds in code the scene that Unity would load: the UI camera and root, the entry point,
+    /// one inactive object per page, and for every serialized field of a component, a child
+    /// object named after the field (list items get their index). Each such object gets its own
+    /// spot on a grid over the screen, so a tap on its centre reaches it.
+    /// </summary>
+    public class SceneBuilder
+    {
+        #region Fields & Properties
+        /// <summary>Side of a grid cell and of each created widget, in screen pixels.</summary>
+        private const int CellSize = 34;
+        private const int WidgetSize = 30;
+        /// <summary>The grid starts above the start menu's debug corner.</summary>
+        private const int GridBottom = 150;
+
+        /// <summary>Inspector values: "Type.Field" to a value, a list count or a type to create.</summary>
+        private static readonly Dictionary<string, object> Inspector = new Dictionary<string, object>
+        {
+            { "StartMenuPage.BackgroundPath", "Images/StartMenu/Background" },
+            { "Application.StartPage", typeof(StartMenuPage) },
+            { "Application.ShowExternalLinks", true },
+            { "Application.BuildName", "" },
+        };
+
+        /// <summary>Pages whose buttons stay enabled in the lite version.</summary>
+        private static readonly Type[] LitePages = { typeof(LearnSoundsPage), typeof(BuildLetterBlocksPage) };
+
+        /// <summary>Components of the prefabs that fields named "...Prefab" hold.</summary>
+        private static readonly Dictionary<string, Type[]> PrefabComponents = new Dictionary<string, Type[]>
+        {
+        };
+
+        private readonly Dictionary<Type, PageBase> _pages = new Dictionary<Type, PageBase>();
+        private GameObject _root;
+        private GameObject _prefabs;
+        private Camera _camera;
+        private int _cell;
+        /// <summary>False while the entry point's own objects are made: they get no grid spot.</summary>
+        private bool _placing;
+
+        public GameObject Root { get { return _root; } }
+
+        public phonics.Scripts.Application Application { get; private set; }
+
+        public IEnumerable<PageBase> Pages { get { return _pages.Values; } }
+        #endregion
+
+        #region Build
+        /// <summary>
+        /// Builds the whole scene inactive, sets every field, then activates it, so that Awake
+        /// runs on a fully set scene as it does in Unity.
+        /// </summary>
+        public void Build()
+        {
+            var cameraObject = new GameObject("UICamera");
+            cameraObject.tag = "MainCamera";
+            _camera = cameraObject.AddComponent<Camera>();
+            _camera.orthographic = true;
+            _camera.orthographicSize = 1f;
+            cameraObject.transform.position = new Vector3(0f, 0f, -10f);
+            cameraObject.AddComponent<UICamera>();
+
+            _root = new GameObject("UI Root");
+            _root.SetActive(false);
+            _root.transform.localScale = Vector3.one * (2f / Screen.height);
+            _prefabs = new GameObject("Prefabs");
+            _prefabs.SetActive(false);
+
+            var pageTypes = typeof(phonics.Scripts.Application).Assembly.GetTypes()
+                .Where(t => typeof(PageBase).IsAssignableFrom(t) && !t.IsAbstract);
+            foreach (var type in pageTypes)
+            {
+                var pageObject = NewChild(_root, type.Name, false);
+                pageObject.SetActive(false);
+                _pages[type] = (PageBase)pageObject.AddComponent(type);
+            }
+
+            var appObject = NewChild(_root, "Application", false);
+            Application = appObject.AddComponent<phonics.Scripts.Application>();
+            _placing = false;
+            Fill(Application, appObject, 0);
+            _placing = true;
+            foreach (var page in _pages.Values)
+            {
+                _cell = 0;
+                Fill(page, page.gameObject, 0);
+                AddSceneWiring(page);
+            }
+
+            _root.SetActive(true);
+        }
+
+        /// <summary>
+        /// What the scene wires in the inspector beyond fields: the start menu's play button,
+        /// the strip's game buttons and the debug corner.
+        /// </summary>
+        private void AddSceneWiring(PageBase page)
+        {
+            if (page is StartMenuPage)
+            {
+                var play = NewChild(page.gameObject, "PlayButton", true);
+                play.AddComponent<UIButtonSimple>().Click += (sender, args) =>
+                    EntryPointBase.NavigationController.NavitageTo(_pages[typeof(SelectGamePage)]);
+                var corner = new GameObject("DebugCorner");
+                corner.transform.parent = page.transform;
+                corner.transform.position = _camera.ScreenToWorldPoint(new Vector3(20f, 20f, 0f));
+            }
+        }
+
+        /// <summary>The page that takes this tasks manager (its TasksManager field accepts it).</summary>
+        public PageBase PageFor(Type tasksManagerType)
+        {
+            return _pages.Values.FirstOrDefault(p => SerializedFields(p.GetType())
+                .Any(f => typeof(TasksManagerBase).IsAssignableFrom(f.FieldType) && f.FieldType.IsAssignableFrom(tasksManagerType)));
+        }
+
+        /// <summary>True for an object outside the pages that a player can see, such as a popup.</summary>
+        public bool IsOverlay(GameObject obj)
+        {
+            for (var t = obj.transform; t != null; t = t.parent)
+            {
+                if (t.GetComponent<PageBase>() != null || t.gameObject == _prefabs || t.gameObject == Application.gameObject)
+                {
+                    return false;
+                }
+            }
+            return true;
+        }
+        #endregion
+
+        #region Fields
+        /// <summary>Unity's serialized fields: public ones and those marked [SerializeField].</summary>
+        public static IEnumerable<FieldInfo> SerializedFields(Type type)
+        {
+            for (var t = type; t != null && t != typeof(MonoBehaviour) && t != typeof(ScriptableObject) && t != typeof(object); t = t.BaseType)
+            {
+                foreach (var field in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                {
+                    if ((field.IsPublic && !field.IsInitOnly && !field.IsNotSerialized) || field.IsDefined(typeof(SerializeField), true))
+                    {
+                        yield return field;
+                    }
+                }
+            }
+        }
+
+        private static object Spec(Type owner, string field)
+        {
+            for (var t = owner; t != null; t = t.BaseType)
+            {
+                object value;
+                if (Inspector.TryGetValue(t.Name + "." + field, out value))
+                {
+                    return value;
+                }
+            }
+            return null;
+        }
+
+        /// <summary>
+        /// Sets each serialized field that the scene would set: objects are created under the
+        /// owner, values come from the inspector table.
+        /// </summary>
+        private void Fill(object target, GameObject owner, int depth)
+        {
+            foreach (var field in SerializedFields(target.GetType()))
+            {
+                var current = field.GetValue(target);
+                if (current is UnityEngine.Object ? (UnityEngine.Object)current != null : current != null && !(current is ValueType))
+                {
+                    continue;
+                }
+                var spec = Spec(target.GetType(), field.Name);
+                var value = Create(field.FieldType, field.Name, spec, owner, depth);
+                if (value != null)
+                {
+                    field.SetValue(target, value);
+                }
+            }
+        }
+
+        private object Create(Type type, string name, object spec, GameObject owner, int depth)
+        {
+            if (spec != null && !(spec is Type) && !(spec is int && !IsObjectList(type)))
+            {
+                return Convert(spec, type);
+            }
+            if (typeof(PageBase).IsAssignableFrom(type))
+            {
+                var pageType = spec as Type ?? type;
+                return _pages.Where(p => pageType.IsAssignableFrom(p.Key)).Select(p => p.Value).FirstOrDefault();
+            }
+            if (typeof(ScriptableObject).IsAssignableFrom(type))
+            {
+                var concrete = spec as Type ?? type;
+                return concrete.IsAbstract ? null : ScriptableObject.CreateInstance(concrete);
+            }
+            if (depth > 6)
+            {
+                return null;
+            }
+            if (type == typeof(GameObject) || type == typeof(Transform) || (typeof(Component).IsAssignableFrom(type) && !type.IsAbstract))
+            {
+                var go = name.EndsWith("Prefab") ? NewPrefab(name, type) : NewChild(owner, name, _placing);
+                if (type == typeof(GameObject))
+                {
+                    return go;
+                }
+                if (type == typeof(Transform))
+                {
+                    return go.transform;
+                }
+                var component = go.GetComponent(type) ?? go.AddComponent(type);
+                var widget = component as UIWidget;
+                if (widget != null)
+                {
+                    widget.width = widget.height = WidgetSize;
+                }
+                Fill(component, go, depth + 1);
+                return component;
+            }
+            if (IsObjectList(type))
+            {
+                var itemType = type.IsArray ? type.GetElementType() : type.GetGenericArguments()[0];
+                var count = spec is int ? (int)spec : 4;
+                var items = Enumerable.Range(0, count).Select(i => Create(itemType, name + i, null, owner, depth)).ToList();
+                if (type.IsArray)
+                {
+                    var array = Array.CreateInstance(itemType, count);
+                    for (var i = 0; i < count; i++)
+                    {
+                        array.SetValue(items[i], i);
+                    }
+                    return array;
+                }
+                var list = (IList)Activator.CreateInstance(type);
+                foreach (var item in items)
+                {
+                    list.Add(item);
+                }
+                return list;
+            }
+            if (typeof(UnityEngine.Object).IsAssignableFrom(type))
+            {
+                // Art and clips: the engine's blank placeholder, named after the field.
+                return Resources.Load(name, type);
+            }
+            return null;
+        }
+
+        private static bool IsObjectList(Type type)
+        {
+            var item = type.IsArray ? type.GetElementType()
+                : type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>) ? type.GetGenericArguments()[0] : null;
+            return item != null && (item == typeof(GameObject) || typeof(Component).IsAssignableFrom(item));
+        }
+
+        /// <summary>A new child at the next free grid spot of its page.</summary>
+        private GameObject NewChild(GameObject parent, string name, bool placed)
+        {
+            var go = new GameObject(name);
+            go.transform.parent = parent.transform;
+            go.transform.localScale = Vector3.one;
+            if (placed)
+            {
+                var columns = Screen.width / CellSize;
+                var rows = (Screen.height - GridBottom) / CellSize;
+                var cell = _cell++ % (columns * rows);
+                var screen = new Vector3(CellSize / 2 + cell % columns * CellSize, GridBottom + CellSize / 2 + cell / columns * CellSize, 0f);
+                var world = _camera.ScreenToWorldPoint(screen);
+                go.transform.position = new Vector3(world.x, world.y, 0f);
+                var collider = go.AddComponent<BoxCollider>();
+                collider.size = new Vector3(WidgetSize, WidgetSize, 1f);
+            }
+            return go;
+        }
+
+        /// <summary>A prefab asset: kept under an inactive holder, outside the pages.</summary>
+        private GameObject NewPrefab(string name, Type type)
+        {
+            var go = new GameObject(name);
+            go.transform.parent = _prefabs.transform;
+            Type[] components;
+            if (PrefabComponents.TryGetValue(name, out components))
+            {
+                foreach (var component in components)
+                {
+                    Fill(go.AddComponent(component), go, 1);
+                }
+            }
+            return go;
+        }
+        #endregion
+
+        #region Values
+        /// <summary>Sets a field from text, as the module host's "Field=value" does; lists are comma-separated.</summary>
+        public static void SetValue(object target, string fieldName, string text)
+        {
+            var field = SerializedFields(target.GetType()).FirstOrDefault(f => f.Name == fieldName);
+            if (field == null)
+            {
+                throw new HostException("no field " + fieldName + " on " + target.GetType().Name);
+            }
+            field.SetValue(target, Convert(text, field.FieldType));
+        }
+
+        private static object Convert(object value, Type type)
+        {
+            var text = value as string;
+            if (text == null || type == typeof(string))
+            {
+                return value;
+            }
+            if (type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>))
+            {
+                var list = (IList)Activator.CreateInstance(type);
+                foreach (var item in text.Split(new[] { ',' }, StringSplitOptions.RemoveEmptyEntries))
+                {
+                    list.Add(Convert(item.Trim(), type.GetGenericArguments()[0]));
+                }
+                return list;
+            }
+            if (type.IsArray)
+            {
+                var items = text.Split(new[] { ',' }, StringSplitOptions.RemoveEmptyEntries);
+                var array = Array.CreateInstance(type.GetElementType(), items.Length);
+                for (var i = 0; i < items.Length; i++)
+                {
+                    array.SetValue(Convert(items[i].Trim(), type.GetElementType()), i);
+                }
+                return array;
+            }
+            if (type.IsEnum)
+            {
+                return Enum.Parse(type, text, true);
+            }
+            return System.Convert.ChangeType(text, type, CultureInfo.InvariantCulture);
+        }
+        #endregion
+    }
+}
