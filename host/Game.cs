@@ -25,6 +25,9 @@ namespace Host
         private readonly List<string> _lines = new List<string>();
         private SceneBuilder _scene;
         private object _shownPage;
+        /// <summary>The game now running: the module host reports to it.</summary>
+        private static Game _current;
+        private static Dictionary<FieldInfo, object> _initialStatics;
 
         /// <summary>Every line printed since the start.</summary>
         public IList<string> Lines { get { return _lines; } }
@@ -41,17 +44,58 @@ namespace Host
         /// </summary>
         public void Start()
         {
+            Start(null);
+        }
+
+        /// <summary>
+        /// Starts as a fresh run of the app; prepare runs on the emptied engine before the scene
+        /// is built (e.g. to set saved PlayerPrefs).
+        /// </summary>
+        /// <param name="inspector">Inspector values ("Type.Field") that differ from the usual scene.</param>
+        public void Start(Action prepare, IDictionary<string, object> inspector = null)
+        {
             EngineStub.Reset();
             EngineStub.Output = Print;
+            FreshStatics();
             TasksManagerBase.ExerciseCompleted += OnExerciseCompleted;
-            _scene = new SceneBuilder();
+            _current = this;
+            if (prepare != null)
+            {
+                prepare();
+            }
+            _scene = new SceneBuilder(inspector);
             _scene.Build();
             Frames(2);
         }
 
-        private void OnExerciseCompleted(TasksManagerBase tasksManager)
+        /// <summary>
+        /// The game's static state as a new process has it: taken once, put back at every start,
+        /// so games started one after another in one process do not share it.
+        /// </summary>
+        private static void FreshStatics()
         {
-            Print("exercise complete " + tasksManager.GetType().Name);
+            var fields = typeof(phonics.Scripts.Application).Assembly.GetTypes()
+                .Where(t => !t.IsGenericTypeDefinition)
+                .SelectMany(t => t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                .Where(f => !f.IsLiteral && !f.IsInitOnly);
+            if (_initialStatics == null)
+            {
+                _initialStatics = new Dictionary<FieldInfo, object>();
+                foreach (var field in fields)
+                {
+                    System.Runtime.CompilerServices.RuntimeHelpers.RunClassConstructor(field.DeclaringType.TypeHandle);
+                    _initialStatics[field] = field.GetValue(null);
+                }
+            }
+            foreach (var pair in _initialStatics)
+            {
+                pair.Key.SetValue(null, pair.Value);
+            }
+        }
+
+        private static void OnExerciseCompleted(TasksManagerBase tasksManager)
+        {
+            _current.Print("exercise complete " + tasksManager.GetType().Name);
         }
 
         private void Print(string line)
@@ -80,7 +124,13 @@ namespace Host
                 switch (parts[0])
                 {
                     case "tap":
-                        Tap(Find(parts[1]));
+                        Rect button;
+                        if (TryFindGuiButton(parts[1], out button))
+                        {
+                            Tap(new Vector3(button.center.x, button.center.y));
+                            break;
+                        }
+                        Tap(ScreenCentre(Find(parts[1])));
                         break;
                     case "drag":
                         Drag(Find(parts[1]), ScreenCentre(Find(parts[2])));
@@ -116,23 +166,13 @@ namespace Host
             return true;
         }
 
-        /// <summary>Runs several commands, one after another.</summary>
-        public void Run(params string[] commands)
-        {
-            foreach (var command in commands)
-            {
-                Execute(command);
-            }
-        }
-
         private static float Number(string text)
         {
             return float.Parse(text, CultureInfo.InvariantCulture);
         }
 
-        private void Tap(GameObject target)
+        private void Tap(Vector3 position)
         {
-            var position = ScreenCentre(target);
             UnityEngine.Input.SetMouse(position, false);
             Frames(1);
             UnityEngine.Input.SetMouse(position, true);
@@ -224,6 +264,14 @@ namespace Host
             return onPage ?? candidates.Last();
         }
 
+        /// <summary>A button that OnGUI drew in the last frame, such as the debug "Win" button.</summary>
+        private static bool TryFindGuiButton(string text, out Rect rect)
+        {
+            var button = GUI.DrawnButtons.FirstOrDefault(b => b.Key == text);
+            rect = button.Value;
+            return button.Key != null;
+        }
+
         private static bool IsUnder(Transform child, Transform parent)
         {
             for (var t = child; t != null; t = t.parent)
@@ -252,6 +300,10 @@ namespace Host
                     continue;
                 }
                 Print("  " + Describe(obj));
+            }
+            foreach (var button in GUI.DrawnButtons)
+            {
+                Print("  button " + button.Key);
             }
         }
 

@@ -7,6 +7,7 @@ using System.Reflection;
 using Assets.FenvilorLib.Unity3D.Application;
 using Assets.FenvilorLib.Unity3D.Modulario;
 using Assets.FenvilorLib.Unity3D.NGUI.Pages;
+using Assets.FenvilorLib.Unity3D.Popup;
 using NGUI.Scripts.Internal;
 using NGUI.Scripts.UI;
 using phonics.Scripts.Pages;
@@ -28,6 +29,10 @@ namespace Host
         private const int WidgetSize = 30;
         /// <summary>The grid starts above the start menu's debug corner.</summary>
         private const int GridBottom = 150;
+        private const int PopupDepth = 100;
+
+        /// <summary>Inspector value meaning "the component on the object itself".</summary>
+        private static readonly object Self = new object();
 
         /// <summary>Inspector values: "Type.Field" to a value, a list count or a type to create.</summary>
         private static readonly Dictionary<string, object> Inspector = new Dictionary<string, object>
@@ -36,10 +41,38 @@ namespace Host
             { "Application.StartPage", typeof(StartMenuPage) },
             { "Application.ShowExternalLinks", true },
             { "Application.BuildName", "" },
+            { "SelectPlatformMenu._platformButtons", 3 },
+            { "SelectPlatfromButton._platformId", (Func<GameObject, object>)(go => (ItemIndex(go.name) + 1).ToString()) },
+            { "StripItem.BoxCollider", Self },
+        };
+
+        /// <summary>Components that the scene's objects carry beside the one their field names, by type or field name.</summary>
+        private static readonly Dictionary<string, Type[]> Extras = new Dictionary<string, Type[]>
+        {
+            { "GameButton", new[] { typeof(UITexture), typeof(Animator) } },
+            { "Checkmark", new[] { typeof(Animator), typeof(AudioSource) } },
+            { "NextButton", new[] { typeof(UISprite) } },
+            { "PrevButton", new[] { typeof(UISprite) } },
+            { "UIButtonSimple", new[] { typeof(UITexture) } },
+            { "SelectPlatfromButton", new[] { typeof(UITexture) } },
+        };
+
+        /// <summary>Activity pages in the order of the select page's strip.</summary>
+        private static readonly Type[] StripPages =
+        {
+            typeof(LearnSoundsPage), typeof(BuildLetterBlocksPage), typeof(PopLetterBubblesPage), typeof(MakeWordsPage),
+            typeof(BowlingPage), typeof(FerrisWheelPage), typeof(IdentifyVowelPage), typeof(WackMolePage)
         };
 
         /// <summary>Pages whose buttons stay enabled in the lite version.</summary>
         private static readonly Type[] LitePages = { typeof(LearnSoundsPage), typeof(BuildLetterBlocksPage) };
+
+        /// <summary>Prefabs the code loads by path, with the component each carries.</summary>
+        private static readonly Dictionary<string, Type> LoadedPrefabs = new Dictionary<string, Type>
+        {
+            { "Images/NextStep/Prefab NextStep PopUp", typeof(SimpleImagePopUpBase) },
+            { "Images/FullVersion/Prefab FullVersion PopUp", typeof(SimpleImagePopUpBase) },
+        };
 
         /// <summary>Components of the prefabs that fields named "...Prefab" hold.</summary>
         private static readonly Dictionary<string, Type[]> PrefabComponents = new Dictionary<string, Type[]>
@@ -47,6 +80,7 @@ namespace Host
         };
 
         private readonly Dictionary<Type, PageBase> _pages = new Dictionary<Type, PageBase>();
+        private readonly IDictionary<string, object> _overrides;
         private GameObject _root;
         private GameObject _prefabs;
         private Camera _camera;
@@ -62,6 +96,12 @@ namespace Host
         #endregion
 
         #region Build
+        /// <param name="overrides">Inspector values ("Type.Field") that differ from the usual scene.</param>
+        public SceneBuilder(IDictionary<string, object> overrides)
+        {
+            _overrides = overrides ?? new Dictionary<string, object>();
+        }
+
         /// <summary>
         /// Builds the whole scene inactive, sets every field, then activates it, so that Awake
         /// runs on a fully set scene as it does in Unity.
@@ -79,8 +119,10 @@ namespace Host
             _root = new GameObject("UI Root");
             _root.SetActive(false);
             _root.transform.localScale = Vector3.one * (2f / Screen.height);
+            // Prefabs are made in the UI root's units, so their clones fit under any page.
             _prefabs = new GameObject("Prefabs");
             _prefabs.SetActive(false);
+            _prefabs.transform.localScale = _root.transform.localScale;
 
             var pageTypes = typeof(phonics.Scripts.Application).Assembly.GetTypes()
                 .Where(t => typeof(PageBase).IsAssignableFrom(t) && !t.IsAbstract);
@@ -103,6 +145,19 @@ namespace Host
                 AddSceneWiring(page);
             }
 
+            foreach (var prefab in LoadedPrefabs)
+            {
+                var go = NewPrefab(prefab.Key.Substring(prefab.Key.LastIndexOf('/') + 1), null);
+                Fill(go.AddComponent(prefab.Value), go, 1);
+                // A popup is drawn above the page it opens on.
+                foreach (var widget in go.GetComponentsInChildren<UIWidget>(true))
+                {
+                    widget.depth = PopupDepth;
+                }
+                Resources.RegisterPrefab(prefab.Key, go);
+                go.SetActive(true);
+            }
+
             _root.SetActive(true);
         }
 
@@ -117,10 +172,40 @@ namespace Host
                 var play = NewChild(page.gameObject, "PlayButton", true);
                 play.AddComponent<UIButtonSimple>().Click += (sender, args) =>
                     EntryPointBase.NavigationController.NavitageTo(_pages[typeof(SelectGamePage)]);
+                var slider = NewChild(page.gameObject, "VolumeSlider", true);
+                slider.AddComponent<UISprite>().width = 200;
+                slider.GetComponent<BoxCollider>().size = new Vector3(200f, WidgetSize, 1f);
+                slider.AddComponent<NGUI.Scripts.Interaction.UIProgressBar>().onChange = ((StartMenuPage)page).SetBackgroundMusicVolume;
                 var corner = new GameObject("DebugCorner");
                 corner.transform.parent = page.transform;
                 corner.transform.position = _camera.ScreenToWorldPoint(new Vector3(20f, 20f, 0f));
             }
+            var startMenu = page as StartMenuPage;
+            if (startMenu != null)
+            {
+                OnClick(startMenu.MoreGamesButton, () => EntryPointBase.NavigationController.NavitageTo(_pages[typeof(MoreGamesPage)]));
+            }
+            var select = page as SelectGamePage;
+            if (select != null)
+            {
+                OnClick(select.HomeButton, () => EntryPointBase.NavigationController.GoBack());
+                OnClick(select.MyFloatsButton, () => EntryPointBase.NavigationController.NavitageTo(_pages[typeof(PlatformParadePage)]));
+                foreach (var target in StripPages)
+                {
+                    var go = NewChild(select.StripGamesButtons.Strip, target.Name + "Button", true);
+                    var button = go.AddComponent<phonics.Scripts.Pages.SelectGame.GameButton>();
+                    AddExtras(go, "GameButton");
+                    button.TargetPage = _pages[target];
+                    button.EnableInLite = LitePages.Contains(target);
+                    Fill(button, go, 1);
+                }
+            }
+        }
+
+        /// <summary>A button the scene wires to a navigation call.</summary>
+        private static void OnClick(GameObject button, Action action)
+        {
+            UIEventListener.Get(button).onClick += go => action();
         }
 
         /// <summary>The page that takes this tasks manager (its TasksManager field accepts it).</summary>
@@ -160,12 +245,12 @@ namespace Host
             }
         }
 
-        private static object Spec(Type owner, string field)
+        private object Spec(Type owner, string field)
         {
             for (var t = owner; t != null; t = t.BaseType)
             {
                 object value;
-                if (Inspector.TryGetValue(t.Name + "." + field, out value))
+                if (_overrides.TryGetValue(t.Name + "." + field, out value) || Inspector.TryGetValue(t.Name + "." + field, out value))
                 {
                     return value;
                 }
@@ -187,7 +272,10 @@ namespace Host
                     continue;
                 }
                 var spec = Spec(target.GetType(), field.Name);
-                var value = Create(field.FieldType, field.Name, spec, owner, depth);
+                var compute = spec as Func<GameObject, object>;
+                var value = spec == Self ? owner.GetComponent(field.FieldType)
+                    : compute != null ? compute(owner)
+                    : Create(field.FieldType, field.Name, spec, owner, depth);
                 if (value != null)
                 {
                     field.SetValue(target, value);
@@ -197,7 +285,7 @@ namespace Host
 
         private object Create(Type type, string name, object spec, GameObject owner, int depth)
         {
-            if (spec != null && !(spec is Type) && !(spec is int && !IsObjectList(type)))
+            if (spec != null && !(spec is Type) && !(spec is int && IsObjectList(type)))
             {
                 return Convert(spec, type);
             }
@@ -218,6 +306,7 @@ namespace Host
             if (type == typeof(GameObject) || type == typeof(Transform) || (typeof(Component).IsAssignableFrom(type) && !type.IsAbstract))
             {
                 var go = name.EndsWith("Prefab") ? NewPrefab(name, type) : NewChild(owner, name, _placing);
+                AddExtras(go, name);
                 if (type == typeof(GameObject))
                 {
                     return go;
@@ -226,12 +315,8 @@ namespace Host
                 {
                     return go.transform;
                 }
-                var component = go.GetComponent(type) ?? go.AddComponent(type);
-                var widget = component as UIWidget;
-                if (widget != null)
-                {
-                    widget.width = widget.height = WidgetSize;
-                }
+                var component = go.GetComponent(type) ?? go.AddComponent(type == typeof(UIWidget) ? typeof(UISprite) : type);
+                AddExtras(go, type.Name);
                 Fill(component, go, depth + 1);
                 return component;
             }
@@ -264,6 +349,39 @@ namespace Host
             return null;
         }
 
+        /// <summary>Adds the components the scene gives objects of that kind ("Type" or "Field").</summary>
+        private static void AddExtras(GameObject go, string key)
+        {
+            Type[] extras;
+            if (Extras.TryGetValue(key, out extras))
+            {
+                foreach (var extra in extras.Where(e => go.GetComponent(e) == null))
+                {
+                    SizeWidget(go.AddComponent(extra));
+                }
+            }
+            foreach (var widget in go.GetComponents<UIWidget>())
+            {
+                SizeWidget(widget);
+            }
+        }
+
+        private static void SizeWidget(Component component)
+        {
+            var widget = component as UIWidget;
+            if (widget != null)
+            {
+                widget.width = widget.height = WidgetSize;
+            }
+        }
+
+        /// <summary>The index at the end of a list item's name, e.g. 2 for "Answers2".</summary>
+        private static int ItemIndex(string name)
+        {
+            var digits = new string(name.Reverse().TakeWhile(char.IsDigit).Reverse().ToArray());
+            return digits.Length == 0 ? 0 : int.Parse(digits);
+        }
+
         private static bool IsObjectList(Type type)
         {
             var item = type.IsArray ? type.GetElementType()
@@ -285,6 +403,9 @@ namespace Host
                 var screen = new Vector3(CellSize / 2 + cell % columns * CellSize, GridBottom + CellSize / 2 + cell / columns * CellSize, 0f);
                 var world = _camera.ScreenToWorldPoint(screen);
                 go.transform.position = new Vector3(world.x, world.y, 0f);
+                // A child stands in front of its parent, so a tap on a shared spot reaches the child.
+                var local = go.transform.localPosition;
+                go.transform.localPosition = new Vector3(local.x, local.y, -1f);
                 var collider = go.AddComponent<BoxCollider>();
                 collider.size = new Vector3(WidgetSize, WidgetSize, 1f);
             }
@@ -296,6 +417,8 @@ namespace Host
         {
             var go = new GameObject(name);
             go.transform.parent = _prefabs.transform;
+            go.transform.localScale = Vector3.one;
+            go.transform.localPosition = Vector3.zero;
             Type[] components;
             if (PrefabComponents.TryGetValue(name, out components))
             {

@@ -20,11 +20,11 @@ namespace phonics.Scripts.Pages
         #region Fields
 
         public GameObject Wheel;
-        public List<Cabin> Cabins = new List<Cabin>();
+        public List<Cabin> Cabins;
         /// <summary>
         /// The letter choices: each balloon's label shows a letter and takes the tap.
         /// </summary>
-        public List<UILabel> Balloons = new List<UILabel>();
+        public List<UILabel> Balloons;
         public FerrisWheelTasksManager TasksManager;
 
         private int _cabinIndex;
