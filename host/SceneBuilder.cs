@@ -32,53 +32,29 @@ namespace Host
         private const int PopupDepth = 100;
 
         /// <summary>Inspector value meaning "the component on the object itself".</summary>
-        private static readonly object Self = new object();
+        public static readonly object Self = new object();
 
-        /// <summary>Inspector values: "Type.Field" to a value, a list count or a type to create.</summary>
-        private static readonly Dictionary<string, object> Inspector = new Dictionary<string, object>
+        /// <summary>Inspector values: "Type.Field" to a value, a list count, a type to create or a function of the object.</summary>
+        private readonly Dictionary<string, object> _inspector = new Dictionary<string, object>
         {
-            { "StartMenuPage.BackgroundPath", "Images/StartMenu/Background" },
-            { "Application.StartPage", typeof(StartMenuPage) },
-            { "Application.ShowExternalLinks", true },
-            { "Application.BuildName", "" },
-            { "SelectPlatformMenu._platformButtons", 3 },
-            { "SelectPlatfromButton._platformId", (Func<GameObject, object>)(go => (ItemIndex(go.name) + 1).ToString()) },
             { "StripItem.BoxCollider", Self },
         };
 
         /// <summary>Components that the scene's objects carry beside the one their field names, by type or field name.</summary>
-        private static readonly Dictionary<string, Type[]> Extras = new Dictionary<string, Type[]>
+        private readonly Dictionary<string, Type[]> _extras = new Dictionary<string, Type[]>
         {
-            { "GameButton", new[] { typeof(UITexture), typeof(Animator) } },
-            { "Checkmark", new[] { typeof(Animator), typeof(AudioSource) } },
             { "NextButton", new[] { typeof(UISprite) } },
             { "PrevButton", new[] { typeof(UISprite) } },
             { "UIButtonSimple", new[] { typeof(UITexture) } },
-            { "SelectPlatfromButton", new[] { typeof(UITexture) } },
         };
-
-        /// <summary>Activity pages in the order of the select page's strip.</summary>
-        private static readonly Type[] StripPages =
-        {
-            typeof(LearnSoundsPage), typeof(BuildLetterBlocksPage), typeof(PopLetterBubblesPage), typeof(MakeWordsPage),
-            typeof(BowlingPage), typeof(FerrisWheelPage), typeof(IdentifyVowelPage), typeof(WackMolePage)
-        };
-
-        /// <summary>Pages whose buttons stay enabled in the lite version.</summary>
-        private static readonly Type[] LitePages = { typeof(LearnSoundsPage), typeof(BuildLetterBlocksPage) };
 
         /// <summary>Prefabs the code loads by path, with the component each carries.</summary>
-        private static readonly Dictionary<string, Type> LoadedPrefabs = new Dictionary<string, Type>
-        {
-            { "Images/NextStep/Prefab NextStep PopUp", typeof(SimpleImagePopUpBase) },
-            { "Images/FullVersion/Prefab FullVersion PopUp", typeof(SimpleImagePopUpBase) },
-        };
+        private readonly Dictionary<string, Type> _loadedPrefabs = new Dictionary<string, Type>();
 
         /// <summary>Components of the prefabs that fields named "...Prefab" hold.</summary>
-        private static readonly Dictionary<string, Type[]> PrefabComponents = new Dictionary<string, Type[]>
-        {
-        };
+        private readonly Dictionary<string, Type[]> _prefabComponents = new Dictionary<string, Type[]>();
 
+        private readonly List<PageScene> _scenes;
         private readonly Dictionary<Type, PageBase> _pages = new Dictionary<Type, PageBase>();
         private readonly IDictionary<string, object> _overrides;
         private GameObject _root;
@@ -93,6 +69,8 @@ namespace Host
         public phonics.Scripts.Application Application { get; private set; }
 
         public IEnumerable<PageBase> Pages { get { return _pages.Values; } }
+
+        public Camera Camera { get { return _camera; } }
         #endregion
 
         #region Build
@@ -100,6 +78,43 @@ namespace Host
         public SceneBuilder(IDictionary<string, object> overrides)
         {
             _overrides = overrides ?? new Dictionary<string, object>();
+            _scenes = typeof(SceneBuilder).Assembly.GetTypes()
+                .Where(t => typeof(PageScene).IsAssignableFrom(t) && !t.IsAbstract)
+                .Select(t => (PageScene)Activator.CreateInstance(t)).ToList();
+            foreach (var scene in _scenes)
+            {
+                scene.Configure(this);
+            }
+        }
+
+        /// <summary>Sets an inspector value: "Type.Field" to a value, a list count, a type to create, <see cref="Self"/> or a Func&lt;GameObject, object&gt;.</summary>
+        public void Set(string key, object value)
+        {
+            _inspector[key] = value;
+        }
+
+        /// <summary>Gives objects of that type, or made for that field name, these components too.</summary>
+        public void Extra(string key, params Type[] components)
+        {
+            _extras[key] = components;
+        }
+
+        /// <summary>The components of the prefab that fields of that name hold.</summary>
+        public void Prefab(string fieldName, params Type[] components)
+        {
+            _prefabComponents[fieldName] = components;
+        }
+
+        /// <summary>A prefab the code loads by path, carrying that component.</summary>
+        public void Register(string path, Type component)
+        {
+            _loadedPrefabs[path] = component;
+        }
+
+        /// <summary>The scene's page of that type.</summary>
+        public T Page<T>() where T : PageBase
+        {
+            return (T)_pages[typeof(T)];
         }
 
         /// <summary>
@@ -125,7 +140,7 @@ namespace Host
             _prefabs.transform.localScale = _root.transform.localScale;
 
             var pageTypes = typeof(phonics.Scripts.Application).Assembly.GetTypes()
-                .Where(t => typeof(PageBase).IsAssignableFrom(t) && !t.IsAbstract);
+                .Where(t => typeof(PageBase).IsAssignableFrom(t) && !t.IsAbstract && t.Namespace.StartsWith("phonics"));
             foreach (var type in pageTypes)
             {
                 var pageObject = NewChild(_root, type.Name, false);
@@ -145,7 +160,7 @@ namespace Host
                 AddSceneWiring(page);
             }
 
-            foreach (var prefab in LoadedPrefabs)
+            foreach (var prefab in _loadedPrefabs)
             {
                 var go = NewPrefab(prefab.Key.Substring(prefab.Key.LastIndexOf('/') + 1), null);
                 Fill(go.AddComponent(prefab.Value), go, 1);
@@ -161,49 +176,16 @@ namespace Host
             _root.SetActive(true);
         }
 
-        /// <summary>
-        /// What the scene wires in the inspector beyond fields: the start menu's play button,
-        /// the strip's game buttons and the debug corner.
-        /// </summary>
         private void AddSceneWiring(PageBase page)
         {
-            if (page is StartMenuPage)
+            foreach (var scene in _scenes)
             {
-                var play = NewChild(page.gameObject, "PlayButton", true);
-                play.AddComponent<UIButtonSimple>().Click += (sender, args) =>
-                    EntryPointBase.NavigationController.NavitageTo(_pages[typeof(SelectGamePage)]);
-                var slider = NewChild(page.gameObject, "VolumeSlider", true);
-                slider.AddComponent<UISprite>().width = 200;
-                slider.GetComponent<BoxCollider>().size = new Vector3(200f, WidgetSize, 1f);
-                slider.AddComponent<NGUI.Scripts.Interaction.UIProgressBar>().onChange = ((StartMenuPage)page).SetBackgroundMusicVolume;
-                var corner = new GameObject("DebugCorner");
-                corner.transform.parent = page.transform;
-                corner.transform.position = _camera.ScreenToWorldPoint(new Vector3(20f, 20f, 0f));
-            }
-            var startMenu = page as StartMenuPage;
-            if (startMenu != null)
-            {
-                OnClick(startMenu.MoreGamesButton, () => EntryPointBase.NavigationController.NavitageTo(_pages[typeof(MoreGamesPage)]));
-            }
-            var select = page as SelectGamePage;
-            if (select != null)
-            {
-                OnClick(select.HomeButton, () => EntryPointBase.NavigationController.GoBack());
-                OnClick(select.MyFloatsButton, () => EntryPointBase.NavigationController.NavitageTo(_pages[typeof(PlatformParadePage)]));
-                foreach (var target in StripPages)
-                {
-                    var go = NewChild(select.StripGamesButtons.Strip, target.Name + "Button", true);
-                    var button = go.AddComponent<phonics.Scripts.Pages.SelectGame.GameButton>();
-                    AddExtras(go, "GameButton");
-                    button.TargetPage = _pages[target];
-                    button.EnableInLite = LitePages.Contains(target);
-                    Fill(button, go, 1);
-                }
+                scene.Wire(this, page);
             }
         }
 
-        /// <summary>A button the scene wires to a navigation call.</summary>
-        private static void OnClick(GameObject button, Action action)
+        /// <summary>A button the scene wires to a call.</summary>
+        public static void OnClick(GameObject button, Action action)
         {
             UIEventListener.Get(button).onClick += go => action();
         }
@@ -250,7 +232,7 @@ namespace Host
             for (var t = owner; t != null; t = t.BaseType)
             {
                 object value;
-                if (_overrides.TryGetValue(t.Name + "." + field, out value) || Inspector.TryGetValue(t.Name + "." + field, out value))
+                if (_overrides.TryGetValue(t.Name + "." + field, out value) || _inspector.TryGetValue(t.Name + "." + field, out value))
                 {
                     return value;
                 }
@@ -262,7 +244,7 @@ namespace Host
         /// Sets each serialized field that the scene would set: objects are created under the
         /// owner, values come from the inspector table.
         /// </summary>
-        private void Fill(object target, GameObject owner, int depth)
+        public void Fill(object target, GameObject owner, int depth)
         {
             foreach (var field in SerializedFields(target.GetType()))
             {
@@ -350,10 +332,10 @@ namespace Host
         }
 
         /// <summary>Adds the components the scene gives objects of that kind ("Type" or "Field").</summary>
-        private static void AddExtras(GameObject go, string key)
+        public void AddExtras(GameObject go, string key)
         {
             Type[] extras;
-            if (Extras.TryGetValue(key, out extras))
+            if (_extras.TryGetValue(key, out extras))
             {
                 foreach (var extra in extras.Where(e => go.GetComponent(e) == null))
                 {
@@ -376,7 +358,7 @@ namespace Host
         }
 
         /// <summary>The index at the end of a list item's name, e.g. 2 for "Answers2".</summary>
-        private static int ItemIndex(string name)
+        public static int ItemIndex(string name)
         {
             var digits = new string(name.Reverse().TakeWhile(char.IsDigit).Reverse().ToArray());
             return digits.Length == 0 ? 0 : int.Parse(digits);
@@ -390,7 +372,7 @@ namespace Host
         }
 
         /// <summary>A new child at the next free grid spot of its page.</summary>
-        private GameObject NewChild(GameObject parent, string name, bool placed)
+        public GameObject NewChild(GameObject parent, string name, bool placed)
         {
             var go = new GameObject(name);
             go.transform.parent = parent.transform;
@@ -420,7 +402,7 @@ namespace Host
             go.transform.localScale = Vector3.one;
             go.transform.localPosition = Vector3.zero;
             Type[] components;
-            if (PrefabComponents.TryGetValue(name, out components))
+            if (_prefabComponents.TryGetValue(name, out components))
             {
                 foreach (var component in components)
                 {
