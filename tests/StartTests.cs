@@ -61,7 +61,7 @@ namespace Tests
             Assert.Empty(promo.Intersect(fresh));
 
             var used = Play.Start(Play.UsedFourHours).Run("show");
-            Assert.Equal(promo.Length, promo.Intersect(used.Select(l => l.Split(' ').Take(3).Aggregate((a, b) => a + " " + b))).Count());
+            Assert.All(promo, button => Assert.Contains(button, used));
 
             var noLinks = Play.Start(Play.UsedFourHours, new Dictionary<string, object> { { "Application.ShowExternalLinks", false } }).Run("show");
             Assert.Empty(promo.Intersect(noLinks));

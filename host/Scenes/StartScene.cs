@@ -69,6 +69,8 @@ namespace Host
                     var go = scene.NewChild(select.StripGamesButtons.Strip, target.Name + "Button", true);
                     var button = go.AddComponent<GameButton>();
                     scene.AddExtras(go, "GameButton");
+                    // The pulse animation is off until the page highlights the button.
+                    go.GetComponent<Animator>().enabled = false;
                     button.TargetPage = scene.Pages.First(p => p.GetType() == target);
                     button.EnableInLite = LitePages.Contains(target);
                     scene.Fill(button, go, 1);
