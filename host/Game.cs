@@ -124,13 +124,15 @@ namespace Host
                 switch (parts[0])
                 {
                     case "tap":
+                        // Names may hold spaces, e.g. "tap Bubble round!".
+                        var name = string.Join(" ", parts.Skip(1));
                         Rect button;
-                        if (TryFindGuiButton(parts[1], out button))
+                        if (TryFindGuiButton(name, out button))
                         {
                             Tap(new Vector3(button.center.x, button.center.y));
                             break;
                         }
-                        Tap(ScreenCentre(Find(parts[1])));
+                        Tap(ScreenCentre(Find(name)));
                         break;
                     case "drag":
                         Drag(Find(parts[1]), ScreenCentre(Find(parts[2])));

@@ -128,7 +128,9 @@ namespace Host
             _camera = cameraObject.AddComponent<Camera>();
             _camera.orthographic = true;
             _camera.orthographicSize = 1f;
-            cameraObject.transform.position = new Vector3(0f, 0f, -10f);
+            // As NGUI's camera, on the UI root's plane: a screen point (z 0) maps onto the widgets,
+            // where the game's hit tests (collider bounds.Contains) look for it.
+            cameraObject.transform.position = Vector3.zero;
             cameraObject.AddComponent<UICamera>();
 
             _root = new GameObject("UI Root");
@@ -414,7 +416,11 @@ namespace Host
         #endregion
 
         #region Values
-        /// <summary>Sets a field from text, as the module host's "Field=value" does; lists are comma-separated.</summary>
+        /// <summary>
+        /// Sets a field from text, as the module host's "Field=value" does; lists are comma-separated,
+        /// and an item of a [Serializable] class gives its fields in order split by ':', their lists
+        /// by '|' (e.g. Tasks=a:b|c,d:e|f).
+        /// </summary>
         public static void SetValue(object target, string fieldName, string text)
         {
             var field = SerializedFields(target.GetType()).FirstOrDefault(f => f.Name == fieldName);
@@ -422,10 +428,18 @@ namespace Host
             {
                 throw new HostException("no field " + fieldName + " on " + target.GetType().Name);
             }
-            field.SetValue(target, Convert(text, field.FieldType));
+            try
+            {
+                field.SetValue(target, Convert(text, field.FieldType));
+            }
+            catch (Exception e) when (e is FormatException || e is InvalidCastException || e is ArgumentException || e is OverflowException)
+            {
+                throw new HostException("bad value " + text + " for " + fieldName);
+            }
         }
 
-        private static object Convert(object value, Type type)
+        /// <param name="separator">Between list items: ',', or '|' in a field of a list item.</param>
+        private static object Convert(object value, Type type, char separator = ',')
         {
             var text = value as string;
             if (text == null || type == typeof(string))
@@ -435,7 +449,7 @@ namespace Host
             if (type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>))
             {
                 var list = (IList)Activator.CreateInstance(type);
-                foreach (var item in text.Split(new[] { ',' }, StringSplitOptions.RemoveEmptyEntries))
+                foreach (var item in text.Split(new[] { separator }, StringSplitOptions.RemoveEmptyEntries))
                 {
                     list.Add(Convert(item.Trim(), type.GetGenericArguments()[0]));
                 }
@@ -454,6 +468,18 @@ namespace Host
             if (type.IsEnum)
             {
                 return Enum.Parse(type, text, true);
+            }
+            if (type.IsClass && type.IsSerializable)
+            {
+                // A [Serializable] item, e.g. a task "a:b|c": its fields in order split by ':'.
+                var item = Activator.CreateInstance(type);
+                var fields = SerializedFields(type).ToList();
+                var values = text.Split(':');
+                for (var i = 0; i < Math.Min(fields.Count, values.Length); i++)
+                {
+                    fields[i].SetValue(item, Convert(values[i], fields[i].FieldType, '|'));
+                }
+                return item;
             }
             return System.Convert.ChangeType(text, type, CultureInfo.InvariantCulture);
         }

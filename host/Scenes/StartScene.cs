@@ -63,7 +63,9 @@ namespace Host
             if (select != null)
             {
                 SceneBuilder.OnClick(select.HomeButton, () => EntryPointBase.NavigationController.GoBack());
-                SceneBuilder.OnClick(select.MyFloatsButton, () => EntryPointBase.NavigationController.NavitageTo(scene.Page<PlatformParadePage>()));
+                // The parade of a finished float (the current one is still being decorated).
+                SceneBuilder.OnClick(select.MyFloatsButton, () => EntryPointBase.NavigationController.NavitageTo(scene.Page<PlatformParadePage>(),
+                    new ParadeEnterArgs { PlaformId = phonics.Scripts.RewardsDataManager.Instance.MyFloats[0].Id }));
                 foreach (var target in StripPages)
                 {
                     var go = scene.NewChild(select.StripGamesButtons.Strip, target.Name + "Button", true);

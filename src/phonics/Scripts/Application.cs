@@ -144,6 +144,19 @@ namespace phonics.Scripts
             }
         }
 
+        /// <summary>
+        /// When assets come from the streaming assets, the scene's StreamingAssetsLoader loads the
+        /// start page's bundles and then follows the navigation; then the start page is shown.
+        /// </summary>
+        protected override void Start()
+        {
+            if (LoadType == ResourcesLoadType.StreamingAssets)
+            {
+                FindObjectOfType<StreamingAssetsLoader>().Init();
+            }
+            base.Start();
+        }
+
         protected override MediaPlayer CreateMediaPlayer()
         {
             return gameObject.AddComponent<AppMediaPlayer>();

@@ -823,9 +823,7 @@ namespace phonics.Scripts.Pages
         private void OnCubeAnimationFinished()
         {
             CubeFace cubeFace = _cube3D.GetVisibleFace();
-            // Turning to a filled face speaks its word. The check-last-sound flag is set, but
-            // since _lastSoundedItem is assigned the face name before the comparison, the word
-            // still plays on every turn.
+            // Turning to a filled face speaks its word, unless it was the last one spoken.
             if (cubeFace.IsUnlocked && !cubeFace.IsEmpty)
             {
                 VoiceVisibleItem(true);
@@ -924,7 +922,6 @@ namespace phonics.Scripts.Pages
         {
             CubeFace visibleFace = _cube3D.GetVisibleFace();
             string soundName = visibleFace.Name;
-            _lastSoundedItem = soundName;
             if (visibleFace.IsUnlocked && !String.IsNullOrEmpty(soundName))
             {
                 if (_lastSoundedItem != soundName || !checkLastSound)
@@ -937,7 +934,6 @@ namespace phonics.Scripts.Pages
                     {
                         soundName += "_US";
                     }
-                    _lastSoundedItem = soundName;
                     Application.AppMediaPlayer.PlaySound(soundName, true);
                 }
             }

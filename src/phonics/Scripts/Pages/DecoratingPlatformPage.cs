@@ -392,6 +392,9 @@ namespace phonics.Scripts.Pages
                 // Each move takes the next depth, so the item just moved draws above the others.
                 var depth = RewardsDataManager.Instance.GetNextDepth();
                 RewardsDataManager.Instance.ReattachDecoration(item.Model, item.transform.localPosition, depth);
+                // A sticker attached on this visit holds its own copy of the model: it is moved too.
+                item.Model.Position = item.transform.localPosition;
+                item.Model.Depth = depth;
                 item.UpdateWithModel();
             }
             else

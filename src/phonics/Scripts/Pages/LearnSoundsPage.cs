@@ -567,9 +567,6 @@ namespace phonics.Scripts.Pages
                     soundName = soundName + "_US";
                 }
 
-                // The stored name includes the US suffix, so a later comparison with the plain
-                // face name will not match and the face will sound again.
-                _lastSoundedItem = soundName;
                 Application.AppMediaPlayer.PlaySound(soundName);
                 return Application.AppMediaPlayer.GetSoundDuration(soundName);
             }

@@ -88,12 +88,13 @@ namespace phonics.Scripts.Pages
 
             var letter = TasksManager.CurrentGame().GetNextLetter();
 
-            // Only idle moles that are not animating can be raised. If every mole is busy, this
-            // list is empty and GetRandomItem gets no candidates.
+            // Only idle moles that are not animating can be raised; when every mole is busy (late
+            // hits keep moles up longer), this tick raises none.
             var opentMoles = Moles.Where(m => !m.IsActive && !m.IsAnimationRun).ToList();
             var randomMole = opentMoles.GetRandomItem();
 
-            randomMole.MoveUpAnimation(letter);
+            if (randomMole != null)
+                randomMole.MoveUpAnimation(letter);
         }
 
         public override void OnNavigatedTo(object arg)

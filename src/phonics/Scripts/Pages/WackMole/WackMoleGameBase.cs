@@ -44,9 +44,14 @@ namespace phonics.Scripts.Pages.WackMole
             _molesTimer.Begin();
         }
 
+        /// <summary>
+        /// Also blocks taps until the next StartGame: the moles still sinking after the game has
+        /// stopped (or before it has started) must not count.
+        /// </summary>
         public void StopMolesTimer()
         {
             _molesTimer.Stop();
+            BlockedTaps = true;
         }
 
         public abstract string GetNextLetter();
