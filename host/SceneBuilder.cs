@@ -469,7 +469,7 @@ namespace Host
             {
                 return Enum.Parse(type, text, true);
             }
-            if (type.IsClass && type.IsSerializable)
+            if (type.IsClass && type.IsDefined(typeof(SerializableAttribute), false))
             {
                 // A [Serializable] item, e.g. a task "a:b|c": its fields in order split by ':'.
                 var item = Activator.CreateInstance(type);

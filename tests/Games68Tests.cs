@@ -35,20 +35,23 @@ namespace Tests
             return voice.Substring("sound Sounds/Bubbles/".Length, voice.Length - "sound Sounds/Bubbles/_6".Length);
         }
 
-        /// <summary>Taps the first bubble whose letter is (or is not) that one, waiting for one to rise.</summary>
+        /// <summary>
+        /// Taps a bubble whose letter is (or is not) that one until it pops (or shakes), waiting for
+        /// one to rise into sight.
+        /// </summary>
         private static List<string> Pop(Game game, string letter, bool matching = true)
         {
-            for (var i = 0; i < 20; i++)
+            var lines = new List<string>();
+            for (var i = 0; i < 20 && !lines.Contains(matching ? "sound Sounds/bubbles/pop" : "native Vibrate 200"); i++)
             {
-                var shown = game.Run("show");
+                var shown = game.Run("wait 0.5", "show");
                 var label = shown.FindIndex(l => l.StartsWith("  Label text=") && (l == "  Label text=\"" + letter + "\"") == matching);
                 if (label >= 0)
                 {
-                    return game.Run("tap " + shown.Take(label).Last(l => l.StartsWith("  Bubble")).Trim());
+                    lines.AddRange(game.Run("tap " + shown.Take(label).Last(l => l.StartsWith("  Bubble")).Trim()));
                 }
-                game.Run("wait 0.5");
             }
-            return new List<string>();
+            return lines;
         }
 
         /// <summary>Pops a bubble of each round's item, then the round bubble that starts the next round.</summary>
@@ -99,11 +102,13 @@ namespace Tests
             var game = Open("PopLetterBubblesPageButton");
             game.Run("wait 4");
             var letter = AskedLetter(game);
-            Assert.Contains("sound Sounds/bubbles/pop", Pop(game, letter));
-            Assert.Contains("native Vibrate 200", Pop(game, letter, false));
+            var taps = Pop(game, letter).Concat(Pop(game, letter, false)).ToList();
+            Assert.Contains("native Vibrate 200", taps);
+            // A bubble may cover the one tapped: the round counts the bubbles that popped.
+            var popped = taps.Count(l => l == "sound Sounds/bubbles/pop");
             var end = game.Run("wait 25", "show");
             Assert.Contains("sound Sounds/Bubbles/bubbles_youPopped", end);
-            Assert.Contains("sound Sounds/numbers/number_1", end);
+            Assert.Contains("sound Sounds/numbers/number_" + popped, end);
             Assert.Contains("  Star0 sprite=star_full", end);
             Assert.Contains("  Bubble round!", end);
             var next = game.Run("tap Bubble round!", "wait 4");
@@ -144,8 +149,9 @@ namespace Tests
         {
             var game = Open("MakeWordsPageButton");
             var made = MakeWord(game, "cat").Concat(game.Run("wait 15", "show")).ToList();
-            Assert.Equal(new[] { "sound Sounds/words/cat", "sound Sounds/MakeWords/letters/c", "sound Sounds/MakeWords/letters/a",
-                "sound Sounds/MakeWords/letters/t", "sound Sounds/words/cat" }, made.SkipWhile(l => l != "sound Sounds/words/cat").Where(l => l.StartsWith("sound Sounds/words") || l.StartsWith("sound Sounds/MakeWords/letters")));
+            // Each piece says its letter when taken; the made word is said, spelled and said again.
+            var voices = made.Where(l => l.StartsWith("sound Sounds/words/") || l.StartsWith("sound Sounds/MakeWords/letters/"));
+            Assert.Equal("c a t cat c a t cat", string.Join(" ", voices.Select(l => l.Split('/').Last())));
             Assert.Contains("sound Sounds/curtain/curtain_raise_CORRECTED2", made);
             Assert.Contains("  Star0 sprite=star_full", made);
             var next = game.Run("tap NextButton", "wait 4", "show");
@@ -154,12 +160,13 @@ namespace Tests
         }
 
         [Fact]
-        public void PieceDroppedOnAnotherPlaceDoesNotFinishTheWord()
+        public void WordIsMadeOnlyWithEachPieceInItsOwnPlace()
         {
             var game = Open("MakeWordsPageButton");
-            var lines = game.Run("wait 4", "drag Piecec Placea", "drag Piecea Placea", "drag Piecet Placet", "wait 10");
+            var lines = game.Run("wait 4", "drag Piecec Placea", "drag Piecea Placea", "drag Piecet Placet", "wait 10", "tap Answer");
             Assert.DoesNotContain("sound Sounds/words/cat", lines);
-            Assert.Contains("sound Sounds/words/cat", game.Run("drag Piecec Placec", "wait 10"));
+            game.Run("drag Piecec Placec", "wait 15");
+            Assert.Contains("sound Sounds/words/cat", game.Run("tap Answer"));
         }
 
         [Fact]
@@ -245,6 +252,7 @@ namespace Tests
             game.Run("wait 20");
             MakeWord(game, "frog");
             Assert.Contains("exercise complete ModularioMakeWordsTasksManager", game.Run("wait 20"));
+            Play.NoError(game.Lines);
         }
 
         [Fact]
