@@ -373,6 +373,23 @@ namespace Host
             return item != null && (item == typeof(GameObject) || typeof(Component).IsAssignableFrom(item));
         }
 
+        /// <summary>
+        /// A new placed child holding a T with the extras of its type, set up by the scene's own
+        /// values (setUp runs first, for what the inspector sets) and then filled like any field.
+        /// </summary>
+        public T NewItem<T>(GameObject parent, string name, int depth, Action<T> setUp = null) where T : Component
+        {
+            var go = NewChild(parent, name, true);
+            var item = go.AddComponent<T>();
+            AddExtras(go, typeof(T).Name);
+            if (setUp != null)
+            {
+                setUp(item);
+            }
+            Fill(item, go, depth);
+            return item;
+        }
+
         /// <summary>A new child at the next free grid spot of its page.</summary>
         public GameObject NewChild(GameObject parent, string name, bool placed)
         {

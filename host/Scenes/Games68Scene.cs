@@ -96,15 +96,9 @@ namespace Host
         }
 
         /// <summary>List items made as the scene builder makes them: NAME0, NAME1...</summary>
-        private static List<T> Items<T>(SceneBuilder scene, PageBase page, string name, int count) where T : Component
+        private static IEnumerable<T> Items<T>(SceneBuilder scene, PageBase page, string name, int count) where T : Component
         {
-            return Enumerable.Range(0, count).Select(i =>
-            {
-                var go = scene.NewChild(page.gameObject, name + i, true);
-                var item = go.AddComponent<T>();
-                scene.Fill(item, go, 1);
-                return item;
-            }).ToList();
+            return Enumerable.Range(0, count).Select(i => scene.NewItem<T>(page.gameObject, name + i, 1)).ToList();
         }
 
         /// <summary>Puts the object at its page's centre, in front of the page.</summary>

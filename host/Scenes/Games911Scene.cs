@@ -84,22 +84,16 @@ namespace Host
                 // The moles and the lamps are lists the code starts empty, so the scene fills them here.
                 for (var i = 0; i < MoleCount; i++)
                 {
-                    var go = scene.NewChild(page.gameObject, "Moles" + i, true);
-                    scene.AddExtras(go, "Mole");
-                    var mole = go.AddComponent<Mole>();
-                    mole.MinYPosition = -40f;
-                    mole.MaxYPosition = 40f;
-                    scene.Fill(mole, go, 1);
-                    wackMole.Moles.Add(mole);
+                    wackMole.Moles.Add(scene.NewItem<Mole>(page.gameObject, "Moles" + i, 1, mole =>
+                    {
+                        mole.MinYPosition = -40f;
+                        mole.MaxYPosition = 40f;
+                    }));
                 }
                 for (var i = 0; i < LampCount; i++)
                 {
-                    var go = scene.NewChild(wackMole.Timer.gameObject, "Lamps" + i, true);
-                    scene.AddExtras(go, "Lamp");
-                    var lamp = go.AddComponent<Lamp>();
-                    lamp.Index = i;
-                    scene.Fill(lamp, go, 2);
-                    wackMole.Timer.Lamps.Add(lamp);
+                    var index = i;
+                    wackMole.Timer.Lamps.Add(scene.NewItem<Lamp>(wackMole.Timer.gameObject, "Lamps" + i, 2, lamp => lamp.Index = index));
                 }
             }
         }

@@ -68,14 +68,13 @@ namespace Host
                     new ParadeEnterArgs { PlaformId = phonics.Scripts.RewardsDataManager.Instance.MyFloats[0].Id }));
                 foreach (var target in StripPages)
                 {
-                    var go = scene.NewChild(select.StripGamesButtons.Strip, target.Name + "Button", true);
-                    var button = go.AddComponent<GameButton>();
-                    scene.AddExtras(go, "GameButton");
-                    // The pulse animation is off until the page highlights the button.
-                    go.GetComponent<Animator>().enabled = false;
-                    button.TargetPage = scene.Pages.First(p => p.GetType() == target);
-                    button.EnableInLite = LitePages.Contains(target);
-                    scene.Fill(button, go, 1);
+                    scene.NewItem<GameButton>(select.StripGamesButtons.Strip, target.Name + "Button", 1, button =>
+                    {
+                        // The pulse animation is off until the page highlights the button.
+                        button.GetComponent<Animator>().enabled = false;
+                        button.TargetPage = scene.Pages.First(p => p.GetType() == target);
+                        button.EnableInLite = LitePages.Contains(target);
+                    });
                 }
             }
         }
