@@ -289,7 +289,7 @@ namespace Host
         /// <summary>
         /// Prints the active page and each active object under it that the scene or the game
         /// named, with the text, sprite or texture it shows; then the active objects outside the
-        /// pages, such as popups.
+        /// pages, such as popups, and the faces of the letter cube shown.
         /// </summary>
         private void Show()
         {
@@ -302,6 +302,16 @@ namespace Host
                     continue;
                 }
                 Print("  " + Describe(obj));
+            }
+            // The letter cubes sit under the entry point: the one shown prints its faces, in the
+            // order a swipe to the left brings them.
+            foreach (var cube in new[] { _scene.Application.CubeForActivity1, _scene.Application.CubeForActivity2 }.Where(c => c.RootLayout.activeInHierarchy))
+            {
+                foreach (var face in new[] { cube.NearFace, cube.RightFace, cube.FarFace, cube.LeftFace })
+                {
+                    var texture = face.View.material.GetTexture("_Foreground");
+                    Print("  " + face.name + (texture == null ? "" : " texture=" + texture.name));
+                }
             }
             foreach (var button in GUI.DrawnButtons)
             {
@@ -333,8 +343,8 @@ namespace Host
 
         #region Module
         /// <summary>
-        /// The module host's part: creates the tasks manager, sets its fields, hands it to its
-        /// page and shows that page.
+        /// The module host's part: creates the tasks manager, sets its fields, hands it to a new
+        /// page of its kind and shows that page.
         /// </summary>
         private void Module(string typeName, IEnumerable<string> assignments)
         {
@@ -355,6 +365,8 @@ namespace Host
             {
                 throw new HostException("no page for " + typeName);
             }
+            // As a module host loading the exercise: its page has not been shown yet.
+            page = _scene.NewPage(page.GetType());
             ((IModule)page).SetTasksManager(tasksManager);
             EntryPointBase.NavigationController.NavitageTo(page);
             Frames(2);

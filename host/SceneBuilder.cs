@@ -199,6 +199,21 @@ namespace Host
                 .Any(f => typeof(TasksManagerBase).IsAssignableFrom(f.FieldType) && f.FieldType.IsAssignableFrom(tasksManagerType)));
         }
 
+        /// <summary>
+        /// A new page of that type in place of the scene's one, set up as the scene holds a page
+        /// that has not been shown yet.
+        /// </summary>
+        public PageBase NewPage(Type type)
+        {
+            var pageObject = NewChild(_root, type.Name, false);
+            pageObject.SetActive(false);
+            var page = _pages[type] = (PageBase)pageObject.AddComponent(type);
+            _cell = 0;
+            Fill(page, pageObject, 0);
+            AddSceneWiring(page);
+            return page;
+        }
+
         /// <summary>True for an object outside the pages that a player can see, such as a popup.</summary>
         public bool IsOverlay(GameObject obj)
         {

@@ -156,6 +156,8 @@ namespace Tests
             Assert.Contains("  Star0 sprite=star_full", made);
             var next = game.Run("tap NextButton", "wait 4", "show");
             Assert.Equal("dog", Letters(next));
+            var letters = MakeWord(game, "dog").Where(l => l.StartsWith("sound Sounds/MakeWords/letters/"));
+            Assert.Equal("d o g", string.Join(" ", letters.Select(l => l.Split('/').Last())));
             Play.NoError(game.Lines);
         }
 

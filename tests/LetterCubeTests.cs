@@ -125,7 +125,13 @@ namespace Tests
             Assert.Contains("exercise complete ModularioLearnSoundsTasksManager", lines);
             Assert.Contains("  ModuleHomeButton sprite=home_normal", lines);
             Assert.DoesNotContain(lines, l => l.StartsWith("  NextButton"));
-            Play.NoError(lines);
+
+            // A second exercise plays its own letter, on a page of its own.
+            var second = game.Run(new[] { "module ModularioLearnSoundsTasksManager Letter=b", "wait 3" }.Concat(Turns(4)).Concat(new[] { "wait 6" }).ToArray());
+            Assert.Contains("sound Sounds/b_4", second);
+            Assert.DoesNotContain(second, l => l.StartsWith("sound Sounds/m_"));
+            Assert.Contains("exercise complete ModularioLearnSoundsTasksManager", second);
+            Play.NoError(game.Lines);
         }
         #endregion
 
@@ -149,7 +155,10 @@ namespace Tests
             Assert.Contains("  Lamps1 sprite=lamp_off", done);
             Assert.Contains("  Star0 sprite=star_full", done);
             Assert.Equal(1, Options.BuildBlocks_LastUnlockedLetter);
-            Assert.Contains("sound Sounds/b_1", game.Run("tap NextButton", "wait 4"));
+            // Next only goes on: it does not also swipe the cube, which would say its face again.
+            var next = game.Run("tap NextButton", "wait 4");
+            Assert.Contains("sound Sounds/b_1", next);
+            Assert.DoesNotContain(next, l => l.StartsWith("sound Sounds/a_"));
             Play.NoError(game.Lines);
         }
 

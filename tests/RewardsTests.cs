@@ -95,18 +95,22 @@ namespace Tests
             Assert.Contains("  AttachedItemsDisplay text=\"8/8\"", last);
             Assert.Contains("  ParadeButton", last);
 
-            // The float waits off the left edge, then crosses to the music, with its stickers.
+            // The float waits off the left edge, then crosses to the music, with its stickers; no
+            // firework shows until one at its end.
             Assert.Contains("page PlatformParadePage", game.Run("tap ParadeButton", "wait 1"));
             var platform = game.Find("PlatformWidget").transform;
             var sticker = game.Find("decorationboat_lantern").transform;
             var offset = sticker.position.x - platform.position.x;
             Assert.True(platform.position.x < -Camera.main.aspect);
-            var parade = game.Run("wait 19");
+            var fireworks = game.Scene.Page<PlatformParadePage>().Fireworks;
+            var parade = game.Run("wait 10");
+            Assert.DoesNotContain(fireworks, f => f.enableEmission);
+            parade.AddRange(game.Run("wait 9"));
             Assert.Contains("sound Sounds/Rewards/parade_music", parade);
             Assert.Contains("log ShowFirewords", parade);
             Assert.True(platform.position.x > Camera.main.aspect / 2);
             Assert.Equal(offset, sticker.position.x - platform.position.x, 3);
-            Assert.Contains(game.Scene.Page<PlatformParadePage>().Fireworks, f => f.enableEmission);
+            Assert.Single(fireworks, f => f.enableEmission);
 
             // Escape leads to the select page, which asks for a new float.
             Assert.Contains("  _platformButtons0", game.Run("key Escape", "wait 3", "show"));

@@ -47,6 +47,9 @@ namespace Tests
         {
             var game = Play.Start();
             game.ToSelectPage();
+            // A strip dragged past its first game springs back.
+            game.Run("swipe LearnSoundsPageButton 300 0", "wait 1");
+            Assert.Equal(0f, game.Find("Strip").transform.localPosition.x);
             var locked = game.Run("tap WackMolePageButton", "wait 1");
             Assert.Contains("page Prefab FullVersion PopUp(Clone)", locked);
             Assert.DoesNotContain("page WackMolePage", locked);

@@ -46,6 +46,7 @@ namespace Host
             var bubbles = page as PopLetterBubblesPage;
             if (bubbles != null)
             {
+                Centre(bubbles.BubbleFactory.gameObject);
                 Centre(bubbles.BubbleFactory.BubblesLayout);
                 var bubble = bubbles.BubbleFactory.BubblePrefab.GetComponent<Bubble>();
                 Flatten(bubble.gameObject);
@@ -56,9 +57,12 @@ namespace Host
             var words = page as MakeWordsPage;
             if (words != null)
             {
-                Centre(words.GameLayout.gameObject);
-                Centre(words.PiecesLayout);
-                Centre(words.PlacesLayout);
+                foreach (var layout in new[] { words.GameLayout.gameObject, words.PiecesLayout, words.PlacesLayout })
+                {
+                    Centre(layout);
+                    // A layout only holds the pieces and places: it takes no touches.
+                    layout.GetComponent<Collider>().enabled = false;
+                }
                 Flatten(words.PiecePrefab);
                 words.PiecePrefab.AddComponent<BoxCollider>().size = new Vector3(60f, 60f, 1f);
                 // The hint hand shows over the Next button without catching its taps.

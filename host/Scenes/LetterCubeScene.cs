@@ -13,8 +13,8 @@ namespace Host
     /// </summary>
     public class LetterCubeScene : PageScene
     {
-        /// <summary>Side of the cube's touch region, in screen pixels.</summary>
-        private const float RegionSize = 400f;
+        /// <summary>Side of the cube's touch region, in screen pixels: clear of the buttons on the grid's lower rows.</summary>
+        private const float RegionSize = 300f;
 
         /// <summary>Where a sticker set rests, below the cube, in screen pixels from the centre.</summary>
         private const float StickersY = -250f;
@@ -96,7 +96,7 @@ namespace Host
             }
         }
 
-        /// <summary>The cube's touch region: a square over the screen's centre, behind the buttons.</summary>
+        /// <summary>The cube's touch region: a square over the screen's centre, clear of the buttons.</summary>
         private static void CentreRegion(BoxCollider2D region)
         {
             region.transform.localPosition = new Vector3(0f, 0f, 1f);

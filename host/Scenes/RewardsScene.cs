@@ -64,6 +64,11 @@ namespace Host
                 // The stickers ride on the float.
                 parade.DecorationsContainer.transform.parent = parade.PlatformWidget.transform;
                 parade.DecorationsContainer.transform.localPosition = Vector3.zero;
+                // The fireworks start off: the parade turns one on at its end.
+                foreach (var firework in parade.Fireworks)
+                {
+                    firework.enableEmission = false;
+                }
             }
             if (page is StartMenuPage)
             {

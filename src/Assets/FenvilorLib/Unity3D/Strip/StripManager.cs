@@ -78,6 +78,26 @@ namespace Assets.FenvilorLib.Unity3D.Strip
 
         #endregion
 
+        #region MonoBehaviour
+
+        /// <summary>
+        /// Enabled again, the manager turns both springs back on, so a strip dragged past an end
+        /// springs back.
+        /// </summary>
+        private void OnEnable()
+        {
+            if (LeftSpring != null)
+            {
+                LeftSpring.enabled = true;
+            }
+            if (RightSpring != null)
+            {
+                RightSpring.enabled = true;
+            }
+        }
+
+        #endregion
+
         #region Private methods
 
         private List<StripItem> GetItems()
