@@ -156,22 +156,36 @@ namespace Tests
         [Fact]
         public void NavigationLoadsAndUnloadsThePagesBundles()
         {
-            var inspector = new Dictionary<string, object> { { "EntryPointBase.LoadType", EntryPointBase.ResourcesLoadType.StreamingAssets } };
-            var game = Play.Start(() => Play.FloatChosen("[]"), inspector);
-            Assert.Equal(new[] { "log load bundle ui", "log load bundle StartMenuPage", "log load bundle menus" }, Bundles(game.Lines));
-            Assert.Equal(new[] { "log unload bundle StartMenuPage", "log load bundle SelectGamePage" }, Bundles(game.Run("tap PlayButton", "wait 3")));
-            Assert.Equal(new[] { "log unload bundle SelectGamePage", "log unload bundle menus", "log load bundle LearnSoundsPage" },
+            var game = Play.Start(() => Play.FloatChosen("[]"));
+            Assert.Equal(new[] { "log load bundle ui", "log load bundle StartMenuPage", "log load bundle menus", "page StartMenuPage" }, Bundles(game.Lines));
+            Assert.Equal(new[] { "log unload bundle StartMenuPage", "log load bundle SelectGamePage", "page SelectGamePage" },
+                Bundles(game.Run("tap PlayButton", "wait 3")));
+            Assert.Equal(new[] { "log unload bundle SelectGamePage", "log unload bundle menus", "log load bundle LearnSoundsPage", "page LearnSoundsPage" },
                 Bundles(game.Run("tap LearnSoundsPageButton", "wait 2")));
-            Assert.Equal(new[] { "log unload bundle LearnSoundsPage", "log load bundle SelectGamePage", "log load bundle menus" },
+            Assert.Equal(new[] { "log unload bundle LearnSoundsPage", "log load bundle SelectGamePage", "log load bundle menus", "page SelectGamePage" },
                 Bundles(game.Run("key Escape", "wait 1")));
+            Play.NoError(game.Lines);
+        }
+
+        [Fact]
+        public void MissingBundleIsAnErrorAndStaysUnloaded()
+        {
+            var game = Play.Start(() => Play.FloatChosen("[]"));
+            var loader = Object.FindObjectOfType<phonics.Scripts.StreamingAssetsLoader>();
+            loader.Rules.Find(r => r.Page is SelectGamePage).Bundles.Add("nofile");
+            var missing = System.IO.Path.Combine(UnityEngine.Application.streamingAssetsPath, "nofile");
+            Assert.Equal(new[] { "log unload bundle StartMenuPage", "log load bundle SelectGamePage", "log Unable to open archive file: " + missing, "page SelectGamePage" },
+                Bundles(game.Run("tap PlayButton", "wait 3")));
+            Assert.DoesNotContain("log unload bundle nofile", game.Run("tap LearnSoundsPageButton", "wait 2"));
         }
 
         [Fact]
         public void ResourcesLoadTypeLoadsNoBundles()
         {
-            var game = Play.Start(() => Play.FloatChosen("[]"));
+            var inspector = new Dictionary<string, object> { { "Application.LoadType", EntryPointBase.ResourcesLoadType.Resources } };
+            var game = Play.Start(() => Play.FloatChosen("[]"), inspector);
             game.Run("tap PlayButton", "wait 3");
-            Assert.Empty(Bundles(game.Lines));
+            Assert.DoesNotContain(game.Lines, l => l.Contains(" bundle "));
         }
 
         [Fact]
@@ -183,7 +197,7 @@ namespace Tests
 
         private static string[] Bundles(IEnumerable<string> lines)
         {
-            return lines.Where(l => l.Contains(" bundle ")).ToArray();
+            return lines.Where(l => l.Contains(" bundle ") || l.Contains("archive") || l.StartsWith("page ")).ToArray();
         }
     }
 }

@@ -25,6 +25,8 @@ namespace Host
 
         public override void Configure(SceneBuilder scene)
         {
+            // The scene loads from the streaming assets: the entry point starts the loader below.
+            scene.Set("Application.LoadType", EntryPointBase.ResourcesLoadType.StreamingAssets);
             scene.Set("DecoratingPlatformPage.ParadePage", typeof(PlatformParadePage));
             scene.Extra("_currentPlatform", typeof(UITexture), typeof(PolygonCollider2D));
             scene.Extra("_selectionPanel", typeof(UISprite));

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.IO;
 using UnityEngine;
 
 namespace Assets.FenvilorLib.Unity3D.Pages.ResourcesLoader
@@ -12,14 +13,15 @@ namespace Assets.FenvilorLib.Unity3D.Pages.ResourcesLoader
     {
         #region Fields
 
-        private readonly List<string> _loadedBundles = new List<string>();
+        private readonly Dictionary<string, AssetBundle> _loadedBundles = new Dictionary<string, AssetBundle>();
 
         #endregion
 
         #region Public methods
 
         /// <summary>
-        /// Loads each bundle of the list that is not loaded yet. A null list loads nothing.
+        /// Loads each bundle of the list that is not loaded yet from the streaming assets folder. A null list
+        /// loads nothing; a bundle that cannot be loaded stays unloaded (the engine logs the error).
         /// </summary>
         public void LoadBundles(List<string> bundles)
         {
@@ -29,11 +31,16 @@ namespace Assets.FenvilorLib.Unity3D.Pages.ResourcesLoader
             }
             foreach (var bundle in bundles)
             {
-                if (_loadedBundles.Contains(bundle))
+                if (_loadedBundles.ContainsKey(bundle))
                 {
                     continue;
                 }
-                _loadedBundles.Add(bundle);
+                var assetBundle = AssetBundle.LoadFromFile(Path.Combine(UnityEngine.Application.streamingAssetsPath, bundle));
+                if (assetBundle == null)
+                {
+                    continue;
+                }
+                _loadedBundles.Add(bundle, assetBundle);
                 Debug.Log("load bundle " + bundle);
             }
         }
@@ -43,8 +50,11 @@ namespace Assets.FenvilorLib.Unity3D.Pages.ResourcesLoader
         /// </summary>
         public void UnloadBundle(string bundle)
         {
-            if (_loadedBundles.Remove(bundle))
+            AssetBundle assetBundle;
+            if (_loadedBundles.TryGetValue(bundle, out assetBundle))
             {
+                _loadedBundles.Remove(bundle);
+                assetBundle.Unload(false);
                 Debug.Log("unload bundle " + bundle);
             }
         }
