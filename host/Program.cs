@@ -1,4 +1,6 @@
 using System;
+using System.IO;
+using UnityEngine;
 
 namespace Host
 {
@@ -11,7 +13,7 @@ namespace Host
         public static int Main(string[] args)
         {
             var game = new Game();
-            game.Start();
+            game.Start(KeepPrefs);
             string line;
             while ((line = Console.ReadLine()) != null)
             {
@@ -21,6 +23,20 @@ namespace Host
                 }
             }
             return 0;
+        }
+
+        /// <summary>
+        /// Keeps the saved options between runs, as a device does: in the file the setting
+        /// PHONICS_PREFS names, else in .phonics-prefs in the user's home folder.
+        /// </summary>
+        public static void KeepPrefs()
+        {
+            var path = Environment.GetEnvironmentVariable("PHONICS_PREFS");
+            if (string.IsNullOrEmpty(path))
+            {
+                path = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.UserProfile), ".phonics-prefs");
+            }
+            PlayerPrefs.KeepInFile(path);
         }
     }
 }

@@ -1,5 +1,8 @@
+using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
+using Host;
 using Xunit;
 
 namespace Tests
@@ -57,14 +60,32 @@ namespace Tests
         public void PromoButtonsNeedThreeHoursAndExternalLinks()
         {
             var promo = new[] { "  FullVersionButton", "  RateUsButton", "  NextStepButton", "  MoreGamesButton" };
-            var fresh = Play.Start().Run("show");
-            Assert.Empty(promo.Intersect(fresh));
+            var path = Path.Combine(Path.GetTempPath(), "phonics-prefs-" + Guid.NewGuid().ToString("N"));
+            Environment.SetEnvironmentVariable("PHONICS_PREFS", path);
+            try
+            {
+                var first = Play.Start(Program.KeepPrefs).Run("show");
+                Assert.Empty(promo.Intersect(first));
 
-            var used = Play.Start(Play.UsedFourHours).Run("show");
-            Assert.All(promo, button => Assert.Contains(button, used));
+                // Between the runs, the saved first start moves four hours back.
+                var lines = File.ReadAllLines(path);
+                var index = Array.FindIndex(lines, l => l.StartsWith("string FirstStartTime "));
+                var ticks = long.Parse(lines[index].Split(' ')[2]) - TimeSpan.FromHours(4).Ticks;
+                lines[index] = "string FirstStartTime " + ticks;
+                File.WriteAllLines(path, lines);
 
-            var noLinks = Play.Start(Play.UsedFourHours, new Dictionary<string, object> { { "Application.ShowExternalLinks", false } }).Run("show");
-            Assert.Empty(promo.Intersect(noLinks));
+                var second = Play.Start(Program.KeepPrefs).Run("show");
+                Assert.All(promo, button => Assert.Contains(button, second));
+
+                var noLinks = Play.Start(Program.KeepPrefs, new Dictionary<string, object> { { "Application.ShowExternalLinks", false } })
+                    .Run("show");
+                Assert.Empty(promo.Intersect(noLinks));
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable("PHONICS_PREFS", null);
+                File.Delete(path);
+            }
         }
 
         [Fact]

@@ -110,8 +110,8 @@ namespace UnityEngine
 
         /// <summary>
         /// For tests: destroys every object (their OnDisable/OnDestroy run), sets time back to 0 and timeScale to 1,
-        /// clears PlayerPrefs, Input, registered prefabs and loaded resources, the cameras, the Random seed (0),
-        /// the screen size (1024x768); Output goes back to Console.WriteLine.
+        /// clears PlayerPrefs (and forgets their file), Input, registered prefabs and loaded resources, the cameras,
+        /// the Random seed (0), the screen size (1024x768); Output goes back to Console.WriteLine.
         /// </summary>
         public static void Reset()
         {
@@ -143,7 +143,7 @@ namespace UnityEngine
             Time.ResetStub();
             Input.ResetStub();
             Screen.ResetStub();
-            PlayerPrefs.DeleteAll();
+            PlayerPrefs.ResetStub();
             Resources.ResetStub();
             Camera.ResetStub();
             AudioSource.ResetStub();
