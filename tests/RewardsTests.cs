@@ -14,12 +14,21 @@ namespace Tests
         #region Helpers
         private static readonly string[] Boat =
             { "boat_flag", "boat_anchor", "boat_wheel", "boat_lifebuoy", "boat_sail", "boat_fish", "boat_star", "boat_lantern" };
+        private static readonly string[] Train =
+            { "train_chimney", "train_bell", "train_whistle", "train_lamp", "train_flag", "train_clock", "train_star", "train_balloon" };
+        private static readonly int[] All = { 1, 2, 3, 4, 5, 6, 7, 8 };
 
-        /// <summary>Saved options of float "1" with the stickers of these activities (ids "1".."8") on it.</summary>
+        /// <summary>The saved entry of a float with the stickers of these activities (ids "1".."8") on it.</summary>
+        private static string Float(string id, string[] stickers, params int[] activities)
+        {
+            var items = activities.Select(a => "{\"id\":\"" + stickers[a - 1] + "\",\"attachedPosition\":[0,0],\"depth\":" + (a + 3) + ",\"activityId\":\"" + a + "\"}");
+            return "{\"id\":\"" + id + "\",\"decorations\":[" + string.Join(",", items) + "]}";
+        }
+
+        /// <summary>Saved options of float "1" with the stickers of these activities on it.</summary>
         private static string Stickers(params int[] activities)
         {
-            var items = activities.Select(a => "{\"id\":\"" + Boat[a - 1] + "\",\"attachedPosition\":[0,0],\"depth\":" + (a + 3) + ",\"activityId\":\"" + a + "\"}");
-            return "[{\"id\":\"1\",\"decorations\":[" + string.Join(",", items) + "]}]";
+            return "[" + Float("1", Boat, activities) + "]";
         }
 
         /// <summary>A game on float "1" with these stickers, won from the debug "Win" button.</summary>
@@ -115,22 +124,30 @@ namespace Tests
         }
 
         [Fact]
-        public void NewFloatIsChosenAndMyFloatsParadesTheFinishedOne()
+        public void NewFloatIsChosenAndMyFloatsParadesThePickedOne()
         {
             var game = Play.Start(() =>
             {
-                Play.FloatChosen(Stickers(1, 2, 3, 4, 5, 6, 7, 8));
+                Play.FloatChosen("[" + Float("1", Boat, All) + "," + Float("2", Train, All) + "]");
                 phonics.Scripts.Application.AppOptions.Rewards_NeedChoosePlatform = true;
             });
-            var menu = game.Run("tap PlayButton", "wait 3", "tap _platformButtons1", "wait 1", "show");
+            var menu = game.Run("tap PlayButton", "wait 3", "tap _platformButtons2", "wait 1", "show");
             Assert.Contains("  _assembledSprite", menu);
             var strip = game.Run("tap DoneButton", "wait 3", "show");
-            Assert.Equal("2", phonics.Scripts.Application.AppOptions.Rewards_CurrentPlatformId);
+            Assert.Equal("3", phonics.Scripts.Application.AppOptions.Rewards_CurrentPlatformId);
             Assert.Contains("  MyFloatsButton", strip);
-            var parade = game.Run("tap MyFloatsButton", "wait 1", "show");
+
+            // One button per finished float, each with its own platform and stickers.
+            var floats = game.Run("tap MyFloatsButton", "wait 1", "show");
+            Assert.Contains("  _floatButtons1 texture=Images/Rewards/Platforms/Train/platform", floats);
+            Assert.Contains("  decorationtrain_balloon sprite=train_balloon", floats);
+            Assert.DoesNotContain("  _floatButtons2", floats);
+            var parade = game.Run("tap _floatButtons1", "wait 1", "show");
             Assert.Contains("page PlatformParadePage", parade);
-            Assert.Contains("  PlatformWidget texture=Images/Rewards/Platforms/Boat/platform", parade);
-            Assert.Contains("  decorationboat_lantern sprite=boat_lantern", parade);
+            Assert.Contains("  PlatformWidget texture=Images/Rewards/Platforms/Train/platform", parade);
+            Assert.Contains("  decorationtrain_balloon sprite=train_balloon", parade);
+            Assert.DoesNotContain("  decorationboat_lantern sprite=boat_lantern", parade);
+            Play.NoError(game.Lines);
         }
     }
 

@@ -91,7 +91,12 @@ namespace Tests
             var finished = Play.Start(() => Play.FloatChosen(Saved(true)));
             var lines = finished.Run("tap PlayButton", "wait 2", "show");
             Assert.Contains("  MyFloatsButton", lines);
-            Assert.Contains("page PlatformParadePage", finished.Run("tap MyFloatsButton", "wait 1"));
+            // Escape closes the floats' menu and stays on the page; the next Escape leaves it.
+            var closed = finished.Run("tap MyFloatsButton", "wait 1", "key Escape", "wait 1", "show");
+            Assert.DoesNotContain("page StartMenuPage", closed);
+            Assert.DoesNotContain("  MyFloatsMenu", closed);
+            Assert.Contains("  LearnSoundsPageButton", closed);
+            Assert.Contains("page StartMenuPage", finished.Run("key Escape", "wait 1"));
         }
     }
 }

@@ -26,6 +26,8 @@ namespace Host
         public override void Configure(SceneBuilder scene)
         {
             scene.Set("DecoratingPlatformPage.ParadePage", typeof(PlatformParadePage));
+            scene.Set("MyFloatsMenu.ParadePage", typeof(PlatformParadePage));
+            scene.Set("MyFloatsMenu._floatButtons", 3);
             scene.Extra("_currentPlatform", typeof(UITexture), typeof(PolygonCollider2D));
             scene.Extra("_selectionPanel", typeof(UISprite));
             scene.Extra("ParadeButton", typeof(UIButtonSimple));
@@ -57,6 +59,8 @@ namespace Host
             {
                 // Up in the corner, clear of the strip of game buttons that scrolls over the bottom row.
                 Place(scene, select.MyFloatsButton, 990f, 740f);
+                // Closed until the My Floats button opens it.
+                select.MyFloatsMenu.gameObject.SetActive(false);
             }
             var parade = page as PlatformParadePage;
             if (parade != null)

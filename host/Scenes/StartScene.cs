@@ -63,9 +63,7 @@ namespace Host
             if (select != null)
             {
                 SceneBuilder.OnClick(select.HomeButton, () => EntryPointBase.NavigationController.GoBack());
-                // The parade of a finished float (the current one is still being decorated).
-                SceneBuilder.OnClick(select.MyFloatsButton, () => EntryPointBase.NavigationController.NavitageTo(scene.Page<PlatformParadePage>(),
-                    new ParadeEnterArgs { PlaformId = phonics.Scripts.RewardsDataManager.Instance.MyFloats[0].Id }));
+                SceneBuilder.OnClick(select.MyFloatsButton, select.ShowMyFloatsMenu);
                 foreach (var target in StripPages)
                 {
                     scene.NewItem<GameButton>(select.StripGamesButtons.Strip, target.Name + "Button", 1, button =>

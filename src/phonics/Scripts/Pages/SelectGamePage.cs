@@ -7,6 +7,7 @@ using Assets.FenvilorLib.Unity3D.Strip;
 using NGUI.Scripts.Internal;
 using NGUI.Scripts.UI;
 using UnityEngine;
+using phonics.Scripts.Pages.Rewards;
 using phonics.Scripts.Pages.Rewards.SelectPlatformMenu;
 using phonics.Scripts.Pages.SelectGame;
 
@@ -22,6 +23,7 @@ namespace phonics.Scripts.Pages {
         public Scaler Background;
 
         public GameObject MyFloatsButton;
+        public MyFloatsMenu MyFloatsMenu;
 
         public GameObject HomeButton;
 
@@ -48,11 +50,16 @@ namespace phonics.Scripts.Pages {
                 // Cleared so the checkmark zoom plays only once for the bonus just earned.
                 RewardsDataManager.Instance.DemoCheckmarkId = null;
             };
+            MyFloatsMenu.Closed += () => {
+                ShowStripMenu();
+                HomeButton.SetActive(true);
+            };
         }
 
         private void ShowStripMenu() {
             StripGamesButtons.gameObject.SetActive(true);
             SelectPlatformMenu.Hide();
+            MyFloatsMenu.Hide();
             MyFloatsButton.SetActive(RewardsDataManager.Instance.MyFloats.Count > 0);
         }
 
@@ -129,6 +136,16 @@ namespace phonics.Scripts.Pages {
             SelectPlatformMenu.Show();
             StripGamesButtons.gameObject.SetActive(false);
             MyFloatsButton.SetActive(false);
+        }
+
+        /// <summary>
+        /// Opens the child's finished floats in place of the strip.
+        /// </summary>
+        public void ShowMyFloatsMenu() {
+            MyFloatsMenu.Show();
+            StripGamesButtons.gameObject.SetActive(false);
+            MyFloatsButton.SetActive(false);
+            HomeButton.SetActive(false);
         }
 
         public override void OnNavigatedTo(object arg) {
