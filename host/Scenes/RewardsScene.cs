@@ -28,6 +28,8 @@ namespace Host
             // The scene loads from the streaming assets: the entry point starts the loader below.
             scene.Set("Application.LoadType", EntryPointBase.ResourcesLoadType.StreamingAssets);
             scene.Set("DecoratingPlatformPage.ParadePage", typeof(PlatformParadePage));
+            scene.Set("MyFloatsMenu.ParadePage", typeof(PlatformParadePage));
+            scene.Set("MyFloatsMenu._floatButtons", 3);
             scene.Extra("_currentPlatform", typeof(UITexture), typeof(PolygonCollider2D));
             scene.Extra("_selectionPanel", typeof(UISprite));
             scene.Extra("ParadeButton", typeof(UIButtonSimple));
@@ -59,6 +61,8 @@ namespace Host
             {
                 // Up in the corner, clear of the strip of game buttons that scrolls over the bottom row.
                 Place(scene, select.MyFloatsButton, 990f, 740f);
+                // Closed until the My Floats button opens it.
+                select.MyFloatsMenu.gameObject.SetActive(false);
             }
             var parade = page as PlatformParadePage;
             if (parade != null)
