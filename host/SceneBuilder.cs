@@ -207,10 +207,14 @@ namespace Host
         {
             var pageObject = NewChild(_root, type.Name, false);
             pageObject.SetActive(false);
+            var old = _pages[type];
             var page = _pages[type] = (PageBase)pageObject.AddComponent(type);
             _cell = 0;
             Fill(page, pageObject, 0);
             AddSceneWiring(page);
+            // The new page loads the bundles of the one it stands in for.
+            var loader = Application.GetComponent<phonics.Scripts.StreamingAssetsLoader>();
+            loader.Rules.Add(new phonics.Scripts.LoadingRules { Page = page, Bundles = loader.Rules.Find(r => r.Page == old).Bundles });
             return page;
         }
 
