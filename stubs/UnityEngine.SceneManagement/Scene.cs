@@ -6,23 +6,5 @@ namespace UnityEngine.SceneManagement
     /// </summary>
     public struct Scene
     {
-        #region Members
-
-        /// <summary>"Main".</summary>
-        public string name { get { return "Main"; } }
-
-        /// <summary>0.</summary>
-        public int buildIndex { get { return 0; } }
-
-        /// <summary>True.</summary>
-        public bool isLoaded { get { return true; } }
-
-        /// <summary>True.</summary>
-        public bool IsValid()
-        {
-            return true;
-        }
-
-        #endregion
     }
 }

@@ -1,30 +1,10 @@
-// Stand-in for the Unity engine's UI (UnityEngine.UI.Text): a text label holding its state only.
+// Stand-in for the Unity engine's UI (UnityEngine.UI.Text): the type only, which the game names.
 namespace UnityEngine.UI
 {
     /// <summary>
-    /// UI text label (Unity API; state only; Unity's Graphic base classes are left out).
+    /// UI text label (Unity API): the game names the type but calls none of its members.
     /// </summary>
     public class Text : MonoBehaviour
     {
-        #region Fields
-
-        private string _text = "";
-        private Color _color = Color.white;
-        private int _fontSize = 14;
-
-        #endregion
-
-        #region Members
-
-        /// <summary>The text shown.</summary>
-        public string text { get { return _text; } set { _text = value; } }
-
-        /// <summary>Text colour.</summary>
-        public Color color { get { return _color; } set { _color = value; } }
-
-        /// <summary>Font size.</summary>
-        public int fontSize { get { return _fontSize; } set { _fontSize = value; } }
-
-        #endregion
     }
 }

@@ -18,25 +18,8 @@ namespace UnityEngine
         /// <summary>False: not a phone or tablet.</summary>
         public static bool isMobilePlatform { get { return false; } }
 
-        /// <summary>True: the game is running.</summary>
-        public static bool isPlaying { get { return true; } }
-
         /// <summary>The StreamingAssets folder next to the program.</summary>
         public static string streamingAssetsPath { get { return Path.Combine(AppContext.BaseDirectory, "StreamingAssets"); } }
-
-        /// <summary>A writable folder for saved data (under the system's temp folder).</summary>
-        public static string persistentDataPath { get { return Path.Combine(Path.GetTempPath(), "PhonicsStandIn"); } }
-
-        /// <summary>Opening a link: prints "native OpenURL URL".</summary>
-        public static void OpenURL(string url)
-        {
-            EngineStub.Print("native OpenURL " + url);
-        }
-
-        /// <summary>No-op: the host decides when to stop.</summary>
-        public static void Quit()
-        {
-        }
 
         #endregion
     }

@@ -6,14 +6,5 @@ namespace UnityEngine
     /// </summary>
     public class AsyncOperation : YieldInstruction
     {
-        #region Members
-
-        /// <summary>True.</summary>
-        public bool isDone { get { return true; } }
-
-        /// <summary>1.</summary>
-        public float progress { get { return 1f; } }
-
-        #endregion
     }
 }

@@ -17,16 +17,11 @@ namespace UnityEngine
         private static readonly List<AudioSource> _delayed = new List<AudioSource>();
         private AudioClip _clip;
         private float _volume = 1f;
-        private float _pitch = 1f;
         private bool _loop;
-        private bool _mute;
-        private bool _playOnAwake = true;
         private bool _playing;
-        private bool _paused;
         private double _endTime;
         private double _oneShotEndTime;
         private double _delayedStartTime = -1.0;
-        private double _pausedRemaining;
 
         #endregion
 
@@ -38,17 +33,8 @@ namespace UnityEngine
         /// <summary>Volume 0..1 (held only).</summary>
         public float volume { get { return _volume; } set { _volume = Mathf.Clamp01(value); } }
 
-        /// <summary>Pitch (held only).</summary>
-        public float pitch { get { return _pitch; } set { _pitch = value; } }
-
         /// <summary>Loop the clip: isPlaying stays true until Stop.</summary>
         public bool loop { get { return _loop; } set { _loop = value; } }
-
-        /// <summary>Mute flag (held only; the "sound" line is printed anyway).</summary>
-        public bool mute { get { return _mute; } set { _mute = value; } }
-
-        /// <summary>Play-on-awake flag (held only).</summary>
-        public bool playOnAwake { get { return _playOnAwake; } set { _playOnAwake = value; } }
 
         #endregion
 
@@ -59,7 +45,7 @@ namespace UnityEngine
         {
             get
             {
-                if (_paused || !isActiveAndEnabled)
+                if (!isActiveAndEnabled)
                     return false;
                 double now = Now;
                 return (_playing && (_loop || now < _endTime)) || now < _oneShotEndTime;
@@ -71,7 +57,6 @@ namespace UnityEngine
         {
             _delayedStartTime = -1.0;
             _delayed.RemoveAll(a => ReferenceEquals(a, this));
-            _paused = false;
             if (!isActiveAndEnabled || _clip == null)
                 return;
             EngineStub.Print("sound " + _clip.name);
@@ -114,28 +99,9 @@ namespace UnityEngine
         public void Stop()
         {
             _playing = false;
-            _paused = false;
             _oneShotEndTime = 0.0;
             _delayedStartTime = -1.0;
             _delayed.RemoveAll(a => ReferenceEquals(a, this));
-        }
-
-        /// <summary>Pauses the clip.</summary>
-        public void Pause()
-        {
-            if (_paused || !_playing)
-                return;
-            _paused = true;
-            _pausedRemaining = _endTime - Now;
-        }
-
-        /// <summary>Resumes a paused clip.</summary>
-        public void UnPause()
-        {
-            if (!_paused)
-                return;
-            _paused = false;
-            _endTime = Now + _pausedRemaining;
         }
 
         #endregion

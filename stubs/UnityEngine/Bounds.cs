@@ -31,12 +31,6 @@ namespace UnityEngine
         /// <summary>Centre of the box.</summary>
         public Vector3 center { get { return _center; } set { _center = value; } }
 
-        /// <summary>Full size of the box.</summary>
-        public Vector3 size { get { return _extents * 2f; } set { _extents = value * 0.5f; } }
-
-        /// <summary>Half the size.</summary>
-        public Vector3 extents { get { return _extents; } set { _extents = value; } }
-
         /// <summary>Minimum corner.</summary>
         public Vector3 min { get { return _center - _extents; } set { SetMinMax(value, max); } }
 
@@ -67,20 +61,6 @@ namespace UnityEngine
         public void Encapsulate(Vector3 point)
         {
             SetMinMax(Vector3.Min(min, point), Vector3.Max(max, point));
-        }
-
-        /// <summary>Grows the box to include another box.</summary>
-        public void Encapsulate(Bounds bounds)
-        {
-            Encapsulate(bounds.min);
-            Encapsulate(bounds.max);
-        }
-
-        /// <summary>True when the boxes overlap.</summary>
-        public bool Intersects(Bounds bounds)
-        {
-            Vector3 lo = min, hi = max, olo = bounds.min, ohi = bounds.max;
-            return lo.x <= ohi.x && hi.x >= olo.x && lo.y <= ohi.y && hi.y >= olo.y && lo.z <= ohi.z && hi.z >= olo.z;
         }
 
         #endregion

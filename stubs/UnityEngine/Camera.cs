@@ -17,11 +17,6 @@ namespace UnityEngine
         private float _orthographicSize = 1f;
         private float _fieldOfView = 60f;
         private float _aspect = -1f;
-        private float _depth;
-        private int _cullingMask = -1;
-        private float _nearClipPlane = 0.3f;
-        private float _farClipPlane = 1000f;
-        private Color _backgroundColor = new Color(0.19f, 0.3f, 0.47f, 0f);
 
         #endregion
 
@@ -56,21 +51,6 @@ namespace UnityEngine
             }
         }
 
-        /// <summary>Every enabled camera on an active object.</summary>
-        public static Camera[] allCameras
-        {
-            get
-            {
-                List<Camera> found = new List<Camera>();
-                foreach (Camera camera in _cameras)
-                {
-                    if (camera != null && camera.isActiveAndEnabled)
-                        found.Add(camera);
-                }
-                return found.ToArray();
-            }
-        }
-
         /// <summary>Forgets every camera.</summary>
         internal static void ResetStub()
         {
@@ -96,33 +76,6 @@ namespace UnityEngine
             get { return _aspect > 0f ? _aspect : (float)Screen.width / Screen.height; }
             set { _aspect = value; }
         }
-
-        /// <summary>Follow the screen's aspect again.</summary>
-        public void ResetAspect()
-        {
-            _aspect = -1f;
-        }
-
-        /// <summary>Drawing order among cameras.</summary>
-        public float depth { get { return _depth; } set { _depth = value; } }
-
-        /// <summary>Layers this camera sees (bit mask).</summary>
-        public int cullingMask { get { return _cullingMask; } set { _cullingMask = value; } }
-
-        /// <summary>Near clip distance.</summary>
-        public float nearClipPlane { get { return _nearClipPlane; } set { _nearClipPlane = value; } }
-
-        /// <summary>Far clip distance.</summary>
-        public float farClipPlane { get { return _farClipPlane; } set { _farClipPlane = value; } }
-
-        /// <summary>Clear colour (held only).</summary>
-        public Color backgroundColor { get { return _backgroundColor; } set { _backgroundColor = value; } }
-
-        /// <summary>Screen width in pixels.</summary>
-        public int pixelWidth { get { return Screen.width; } }
-
-        /// <summary>Screen height in pixels.</summary>
-        public int pixelHeight { get { return Screen.height; } }
 
         #endregion
 

@@ -10,7 +10,6 @@ namespace UnityEngine
         #region Fields
 
         private bool _enabled = true;
-        private bool _isTrigger;
 
         #endregion
 
@@ -18,9 +17,6 @@ namespace UnityEngine
 
         /// <summary>Disabled colliders are ignored by pointer hit tests.</summary>
         public bool enabled { get { return _enabled; } set { _enabled = value; } }
-
-        /// <summary>Trigger flag (held only).</summary>
-        public bool isTrigger { get { return _isTrigger; } set { _isTrigger = value; } }
 
         /// <summary>World-space axis-aligned box around the collider.</summary>
         public virtual Bounds bounds
@@ -48,21 +44,17 @@ namespace UnityEngine
     }
 
     /// <summary>
-    /// Box-shaped 3D collider (Unity API): centre and size in local space, size 1 by default.
+    /// Box-shaped 3D collider (Unity API): size in local space, 1 by default, centred on the object.
     /// </summary>
     public class BoxCollider : Collider
     {
         #region Fields
 
-        private Vector3 _center;
         private Vector3 _size = Vector3.one;
 
         #endregion
 
         #region Members
-
-        /// <summary>Centre in local space.</summary>
-        public Vector3 center { get { return _center; } set { _center = value; } }
 
         /// <summary>Size in local space.</summary>
         public Vector3 size { get { return _size; } set { _size = value; } }
@@ -70,7 +62,7 @@ namespace UnityEngine
         /// <summary>World-space box, including parent scale and rotation.</summary>
         public override Bounds bounds
         {
-            get { return WorldBounds(transform, _center, _size); }
+            get { return WorldBounds(transform, Vector3.zero, _size); }
         }
 
         #endregion

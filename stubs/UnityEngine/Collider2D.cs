@@ -13,7 +13,6 @@ namespace UnityEngine
         #region Fields
 
         private Vector2 _offset;
-        private bool _isTrigger;
 
         #endregion
 
@@ -21,9 +20,6 @@ namespace UnityEngine
 
         /// <summary>Shape offset in local space.</summary>
         public Vector2 offset { get { return _offset; } set { _offset = value; } }
-
-        /// <summary>Trigger flag (held only).</summary>
-        public bool isTrigger { get { return _isTrigger; } set { _isTrigger = value; } }
 
         /// <summary>World-space box around the shape (zero depth at the object's z).</summary>
         public Bounds bounds
@@ -155,29 +151,12 @@ namespace UnityEngine
             }
         }
 
-        /// <summary>Points of path 0.</summary>
-        public Vector2[] points
-        {
-            get { return _paths.Count > 0 ? (Vector2[])_paths[0].Clone() : new Vector2[0]; }
-            set
-            {
-                _paths.Clear();
-                _paths.Add((Vector2[])value.Clone());
-            }
-        }
-
         /// <summary>Sets a path's local points (the path list grows as needed).</summary>
         public void SetPath(int index, Vector2[] points)
         {
             if (pathCount <= index)
                 pathCount = index + 1;
             _paths[index] = (Vector2[])points.Clone();
-        }
-
-        /// <summary>A path's local points.</summary>
-        public Vector2[] GetPath(int index)
-        {
-            return (Vector2[])_paths[index].Clone();
         }
 
         /// <inheritdoc/>

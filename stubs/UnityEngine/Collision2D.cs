@@ -9,15 +9,11 @@ namespace UnityEngine
     {
         #region Fields
 
-        private Vector2 _point;
         private Vector2 _normal;
 
         #endregion
 
         #region Members
-
-        /// <summary>Contact point in world space.</summary>
-        public Vector2 point { get { return _point; } internal set { _point = value; } }
 
         /// <summary>Surface normal at the contact.</summary>
         public Vector2 normal { get { return _normal; } internal set { _normal = value; } }
@@ -33,7 +29,6 @@ namespace UnityEngine
         #region Fields
 
         private GameObject _gameObject;
-        private Collider2D _collider;
         private ContactPoint2D[] _contacts = new ContactPoint2D[0];
 
         #endregion
@@ -42,9 +37,6 @@ namespace UnityEngine
 
         /// <summary>The other object.</summary>
         public GameObject gameObject { get { return _gameObject; } internal set { _gameObject = value; } }
-
-        /// <summary>The other collider.</summary>
-        public Collider2D collider { get { return _collider; } internal set { _collider = value; } }
 
         /// <summary>Contact points.</summary>
         public ContactPoint2D[] contacts { get { return _contacts; } internal set { _contacts = value; } }

@@ -53,43 +53,11 @@ namespace UnityEngine
         /// <summary>Opaque black.</summary>
         public static Color black { get { return new Color(0f, 0f, 0f, 1f); } }
 
-        /// <summary>Opaque red.</summary>
-        public static Color red { get { return new Color(1f, 0f, 0f, 1f); } }
-
-        /// <summary>Opaque green.</summary>
-        public static Color green { get { return new Color(0f, 1f, 0f, 1f); } }
-
         /// <summary>Opaque blue.</summary>
         public static Color blue { get { return new Color(0f, 0f, 1f, 1f); } }
 
-        /// <summary>Unity's yellow (1, 0.92, 0.016).</summary>
-        public static Color yellow { get { return new Color(1f, 0.921568632f, 0.0156862754f, 1f); } }
-
-        /// <summary>Opaque cyan.</summary>
-        public static Color cyan { get { return new Color(0f, 1f, 1f, 1f); } }
-
-        /// <summary>Opaque magenta.</summary>
-        public static Color magenta { get { return new Color(1f, 0f, 1f, 1f); } }
-
         /// <summary>Opaque grey (0.5).</summary>
         public static Color gray { get { return new Color(0.5f, 0.5f, 0.5f, 1f); } }
-
-        /// <summary>Opaque grey (0.5).</summary>
-        public static Color grey { get { return gray; } }
-
-        /// <summary>Fully transparent black.</summary>
-        public static Color clear { get { return new Color(0f, 0f, 0f, 0f); } }
-
-        #endregion
-
-        #region Methods
-
-        /// <summary>Linear interpolation, t clamped to 0..1.</summary>
-        public static Color Lerp(Color a, Color b, float t)
-        {
-            t = Mathf.Clamp01(t);
-            return new Color(a.r + (b.r - a.r) * t, a.g + (b.g - a.g) * t, a.b + (b.b - a.b) * t, a.a + (b.a - a.a) * t);
-        }
 
         #endregion
 

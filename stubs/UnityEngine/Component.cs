@@ -38,9 +38,6 @@ namespace UnityEngine
         /// <summary>The Transform of the GameObject.</summary>
         public Transform transform { get { return (object)_gameObject == null ? null : _gameObject.transform; } }
 
-        /// <summary>The GameObject's tag.</summary>
-        public string tag { get { return _gameObject.tag; } set { _gameObject.tag = value; } }
-
         /// <inheritdoc/>
         internal override string GetName()
         {
@@ -60,22 +57,10 @@ namespace UnityEngine
 
         #region Lookups
 
-        /// <summary>True when the GameObject's tag equals tag.</summary>
-        public bool CompareTag(string tag)
-        {
-            return _gameObject.CompareTag(tag);
-        }
-
         /// <summary>First component of type T on the same GameObject (subclasses match), or null.</summary>
         public T GetComponent<T>()
         {
             return _gameObject.GetComponent<T>();
-        }
-
-        /// <summary>First component of the given type on the same GameObject, or null.</summary>
-        public Component GetComponent(Type type)
-        {
-            return _gameObject.GetComponent(type);
         }
 
         /// <summary>Every component of type T on the same GameObject.</summary>
@@ -88,46 +73,6 @@ namespace UnityEngine
         public T GetComponentInChildren<T>(bool includeInactive = false)
         {
             return _gameObject.GetComponentInChildren<T>(includeInactive);
-        }
-
-        /// <summary>Components of type T on the GameObject and its children.</summary>
-        public T[] GetComponentsInChildren<T>(bool includeInactive = false)
-        {
-            return _gameObject.GetComponentsInChildren<T>(includeInactive);
-        }
-
-        /// <summary>First component of type T on the GameObject or its parents.</summary>
-        public T GetComponentInParent<T>()
-        {
-            return _gameObject.GetComponentInParent<T>();
-        }
-
-        #endregion
-
-        #region Messages
-
-        /// <summary>See <see cref="GameObject.SendMessage(string, object, SendMessageOptions)"/>.</summary>
-        public void SendMessage(string methodName)
-        {
-            _gameObject.SendMessage(methodName);
-        }
-
-        /// <summary>See <see cref="GameObject.SendMessage(string, object, SendMessageOptions)"/>.</summary>
-        public void SendMessage(string methodName, object value)
-        {
-            _gameObject.SendMessage(methodName, value);
-        }
-
-        /// <summary>See <see cref="GameObject.SendMessage(string, object, SendMessageOptions)"/>.</summary>
-        public void SendMessage(string methodName, object value, SendMessageOptions options)
-        {
-            _gameObject.SendMessage(methodName, value, options);
-        }
-
-        /// <summary>See <see cref="GameObject.BroadcastMessage"/>.</summary>
-        public void BroadcastMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
-        {
-            _gameObject.BroadcastMessage(methodName, value, options);
         }
 
         #endregion

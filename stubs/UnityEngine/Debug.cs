@@ -17,12 +17,6 @@ namespace UnityEngine
         }
 
         /// <summary>Prints "log MESSAGE".</summary>
-        public static void Log(object message, Object context)
-        {
-            Log(message);
-        }
-
-        /// <summary>Prints "log MESSAGE".</summary>
         public static void LogWarning(object message)
         {
             Log(message);
@@ -46,24 +40,6 @@ namespace UnityEngine
             Log(message);
         }
 
-        /// <summary>Prints "log " + the formatted text.</summary>
-        public static void LogFormat(string format, params object[] args)
-        {
-            Log(string.Format(format, args));
-        }
-
-        /// <summary>Prints "log " + the formatted text.</summary>
-        public static void LogWarningFormat(string format, params object[] args)
-        {
-            Log(string.Format(format, args));
-        }
-
-        /// <summary>Prints "log " + the formatted text.</summary>
-        public static void LogErrorFormat(string format, params object[] args)
-        {
-            Log(string.Format(format, args));
-        }
-
         /// <summary>Prints "log TYPE: MESSAGE at FIRST-STACK-LINE" on one line.</summary>
         public static void LogException(Exception exception)
         {
@@ -75,12 +51,6 @@ namespace UnityEngine
                     where = " " + lines[0].Trim();
             }
             Log(exception.GetType().Name + ": " + exception.Message + where);
-        }
-
-        /// <summary>Prints "log " + the exception.</summary>
-        public static void LogException(Exception exception, Object context)
-        {
-            LogException(exception);
         }
 
         private static string Text(object message)

@@ -8,11 +8,6 @@ namespace UnityEngine
     {
         #region Construction
 
-        /// <summary>Creates an unnamed font.</summary>
-        public Font()
-        {
-        }
-
         /// <summary>Creates a font with a name.</summary>
         public Font(string name)
         {

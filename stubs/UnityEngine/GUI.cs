@@ -32,9 +32,6 @@ namespace UnityEngine
             }
         }
 
-        /// <summary>Style name.</summary>
-        public string name { get { return _name; } set { _name = value; } }
-
         /// <summary>Font size in pixels.</summary>
         public int fontSize { get { return _fontSize; } set { _fontSize = value; } }
 
@@ -76,11 +73,6 @@ namespace UnityEngine
             Rect onScreen = new Rect(position.x, Screen.height - position.y - position.height, position.width, position.height);
             _buttons.Add(new KeyValuePair<string, Rect>(text, onScreen));
             return Input.GetMouseButtonUp(0) && onScreen.Contains(Input.mousePosition);
-        }
-
-        /// <summary>A text label (nothing is shown).</summary>
-        public static void Label(Rect position, string text)
-        {
         }
 
         /// <summary>

@@ -31,24 +31,10 @@ namespace UnityEngine
 
         #region Construction
 
-        /// <summary>Creates an active object named "New Game Object".</summary>
-        public GameObject()
-            : this("New Game Object")
-        {
-        }
-
         /// <summary>Creates an active, empty object.</summary>
         public GameObject(string name)
             : this(name, true)
         {
-        }
-
-        /// <summary>Creates an active object and adds the components (their Awake runs in turn).</summary>
-        public GameObject(string name, params Type[] components)
-            : this(name, true)
-        {
-            foreach (Type type in components)
-                AddComponent(type);
         }
 
         /// <summary>Creates an object with a Transform, registered in the scene.</summary>
@@ -154,14 +140,6 @@ namespace UnityEngine
             }
             if (componentType == typeof(Transform))
                 return _transform;
-            foreach (RequireComponent required in componentType.GetCustomAttributes(typeof(RequireComponent), true))
-            {
-                foreach (Type requiredType in new[] { required.m_Type0, required.m_Type1, required.m_Type2 })
-                {
-                    if (requiredType != null && (object)GetComponent(requiredType) == null)
-                        AddComponent(requiredType);
-                }
-            }
             Component component = CreateComponent(componentType);
             component.RefreshLifecycle();
             return component;
@@ -243,20 +221,6 @@ namespace UnityEngine
             return found.ToArray();
         }
 
-        /// <summary>First component of type T on this object or its parents, or null.</summary>
-        public T GetComponentInParent<T>()
-        {
-            for (Transform t = _transform; (object)t != null; t = t.parent)
-            {
-                if (!t.gameObject.activeInHierarchy)
-                    continue;
-                T found = t.gameObject.GetComponent<T>();
-                if (found != null)
-                    return found;
-            }
-            return default(T);
-        }
-
         private void CollectInChildren<T>(List<T> found, bool includeInactive)
         {
             if (!includeInactive && !activeInHierarchy)
@@ -282,12 +246,6 @@ namespace UnityEngine
             SendMessage(methodName, value, SendMessageOptions.RequireReceiver);
         }
 
-        /// <summary>Calls the method on every script of this (active) object.</summary>
-        public void SendMessage(string methodName, SendMessageOptions options)
-        {
-            SendMessage(methodName, null, options);
-        }
-
         /// <summary>
         /// Calls the method (public or not, also declared on base classes; no parameter or one taking value) on
         /// every script of this object, enabled or not. Inactive objects get nothing.
@@ -305,16 +263,6 @@ namespace UnityEngine
             }
             if (!received && options == SendMessageOptions.RequireReceiver)
                 Debug.LogError("SendMessage " + methodName + " has no receiver!");
-        }
-
-        /// <summary>SendMessage on this object and every active child.</summary>
-        public void BroadcastMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
-        {
-            if (!activeInHierarchy)
-                return;
-            SendMessage(methodName, value, SendMessageOptions.DontRequireReceiver);
-            foreach (Transform child in _transform._children.ToArray())
-                child.gameObject.BroadcastMessage(methodName, value, SendMessageOptions.DontRequireReceiver);
         }
 
         #endregion
@@ -343,17 +291,6 @@ namespace UnityEngine
                 if (matches && name.StartsWith("/") && (object)t.parent != null)
                     matches = false;
                 if (matches)
-                    return candidate;
-            }
-            return null;
-        }
-
-        /// <summary>First active object with the tag, or null.</summary>
-        public static GameObject FindWithTag(string tag)
-        {
-            foreach (GameObject candidate in EngineStub.AllObjects)
-            {
-                if (candidate.activeInHierarchy && candidate._tag == tag)
                     return candidate;
             }
             return null;

@@ -78,7 +78,7 @@ namespace UnityEngine
             if (type == typeof(TextAsset))
                 return LoadText(path);
             if (type == typeof(AudioClip))
-                return Cached("clip:" + path, () => new AudioClip(path, 1f, 44100, 1));
+                return Cached("clip:" + path, () => new AudioClip(path, 1f));
             if (type == typeof(Texture) || type == typeof(Texture2D))
                 return Cached("texture:" + path, () => Named(new Texture2D(PlaceholderSize, PlaceholderSize), path));
             if (type == typeof(Sprite))
