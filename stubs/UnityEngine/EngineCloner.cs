@@ -25,11 +25,10 @@ namespace UnityEngine
         #region Instantiate
 
         /// <summary>
-        /// Clones original. Without a parent the clone is a root at the original's world pose (or position and
-        /// rotation when given); with a parent it keeps the original's local values (or its world pose when
-        /// worldPositionStays). Awake/OnEnable of active clones run before returning.
+        /// Clones original. The clone is a root at the original's world pose. Awake/OnEnable of active clones run
+        /// before returning.
         /// </summary>
-        internal static Object Instantiate(Object original, Transform parent, bool hasParent, bool worldPositionStays, Vector3? position, Quaternion? rotation)
+        internal static Object Instantiate(Object original)
         {
             if ((object)original == null || original._isDestroyed)
                 throw new ArgumentException("The Object you want to instantiate is null.");
@@ -38,7 +37,7 @@ namespace UnityEngine
             if ((object)sourceComponent != null)
                 sourceObject = sourceComponent.gameObject;
             if ((object)sourceObject != null)
-                return CloneHierarchy(original, sourceObject, parent, hasParent, worldPositionStays, position, rotation);
+                return CloneHierarchy(original, sourceObject);
 
             ScriptableObject sourceAsset = original as ScriptableObject;
             if ((object)sourceAsset != null)
@@ -54,7 +53,7 @@ namespace UnityEngine
             return clone;
         }
 
-        private static Object CloneHierarchy(Object original, GameObject source, Transform parent, bool hasParent, bool worldPositionStays, Vector3? position, Quaternion? rotation)
+        private static Object CloneHierarchy(Object original, GameObject source)
         {
             Dictionary<object, object> map = new Dictionary<object, object>(ReferenceEqualityComparer.Instance);
             List<KeyValuePair<Component, Component>> components = new List<KeyValuePair<Component, Component>>();
@@ -72,30 +71,8 @@ namespace UnityEngine
 
             Transform clone = root.transform;
             Transform sourceTransform = source.transform;
-            if (hasParent && (object)parent != null)
-            {
-                clone.Attach(parent);
-                if (position.HasValue)
-                {
-                    clone.position = position.Value;
-                    clone.rotation = rotation.Value;
-                }
-                else if (worldPositionStays)
-                {
-                    clone.position = sourceTransform.position;
-                    clone.eulerAngles = sourceTransform.eulerAngles;
-                }
-            }
-            else if (position.HasValue)
-            {
-                clone.localPosition = position.Value;
-                clone.localRotation = rotation.Value;
-            }
-            else
-            {
-                clone.localPosition = sourceTransform.position;
-                clone.localEulerAngles = sourceTransform.eulerAngles;
-            }
+            clone.localPosition = sourceTransform.position;
+            clone.localEulerAngles = sourceTransform.eulerAngles;
 
             foreach (KeyValuePair<GameObject, GameObject> pair in objects)
                 pair.Value.SetActiveSilently(pair.Key.activeSelf);

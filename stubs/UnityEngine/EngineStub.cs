@@ -24,7 +24,6 @@ namespace UnityEngine
         private static readonly List<ScriptableObject> _scriptableObjects = new List<ScriptableObject>();
         private static readonly List<Coroutine> _coroutines = new List<Coroutine>();
         private static readonly List<Object> _destroyQueue = new List<Object>();
-        private static readonly List<KeyValuePair<Object, double>> _timedDestroys = new List<KeyValuePair<Object, double>>();
         private static bool _inFrame;
         private static bool _inEndOfFrame;
 
@@ -110,8 +109,8 @@ namespace UnityEngine
 
         /// <summary>
         /// For tests: destroys every object (their OnDisable/OnDestroy run), sets time back to 0 and timeScale to 1,
-        /// clears PlayerPrefs, Input, registered prefabs and loaded resources, the cameras, the Random seed (0),
-        /// the screen size (1024x768); Output goes back to Console.WriteLine.
+        /// clears PlayerPrefs, Input, registered prefabs and loaded resources, the cameras, the Random seed (0);
+        /// Output goes back to Console.WriteLine.
         /// </summary>
         public static void Reset()
         {
@@ -137,12 +136,10 @@ namespace UnityEngine
             _scriptableObjects.Clear();
             _coroutines.Clear();
             _destroyQueue.Clear();
-            _timedDestroys.Clear();
             _inFrame = false;
             _inEndOfFrame = false;
             Time.ResetStub();
             Input.ResetStub();
-            Screen.ResetStub();
             PlayerPrefs.DeleteAll();
             Resources.ResetStub();
             Camera.ResetStub();
@@ -192,16 +189,11 @@ namespace UnityEngine
             _coroutines.Add(coroutine);
         }
 
-        /// <summary>Queues an object for destruction at the end of the frame (after delay seconds of game time).</summary>
-        internal static void QueueDestroy(Object obj, float delay)
+        /// <summary>Queues an object for destruction at the end of the frame.</summary>
+        internal static void QueueDestroy(Object obj)
         {
             if ((object)obj == null || obj._isDestroyed)
                 return;
-            if (delay > 0f)
-            {
-                _timedDestroys.Add(new KeyValuePair<Object, double>(obj, Time._time + delay));
-                return;
-            }
             obj._isDestroyPending = true;
             if (!_destroyQueue.Exists(o => ReferenceEquals(o, obj)))
                 _destroyQueue.Add(obj);
@@ -236,14 +228,6 @@ namespace UnityEngine
 
         private static void ProcessDestroys()
         {
-            for (int i = 0; i < _timedDestroys.Count; i++)
-            {
-                if (Time._time >= _timedDestroys[i].Value)
-                {
-                    QueueDestroy(_timedDestroys[i].Key, 0f);
-                    _timedDestroys.RemoveAt(i--);
-                }
-            }
             while (_destroyQueue.Count > 0)
             {
                 Object obj = _destroyQueue[0];

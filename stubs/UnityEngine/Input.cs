@@ -21,7 +21,6 @@ namespace UnityEngine
         private static bool _up;
         private static readonly HashSet<KeyCode> _keysDown = new HashSet<KeyCode>();
         private static Touch[] _touches = new Touch[0];
-        private static bool _multiTouchEnabled = true;
 
         #endregion
 
@@ -37,7 +36,7 @@ namespace UnityEngine
             _pendingHeld = buttonHeld;
         }
 
-        /// <summary>Stand-in only: GetKeyDown(key) (and GetKey) is true during the next frame only.</summary>
+        /// <summary>Stand-in only: GetKeyDown(key) is true during the next frame only.</summary>
         public static void PressKey(KeyCode key)
         {
             _pendingKeys.Add(key);
@@ -74,15 +73,6 @@ namespace UnityEngine
             return _keysDown.Contains(key);
         }
 
-        /// <summary>True while the key is held (a press lasts one frame here).</summary>
-        public static bool GetKey(KeyCode key)
-        {
-            return _keysDown.Contains(key);
-        }
-
-        /// <summary>True during the frame any key or the mouse button went down.</summary>
-        public static bool anyKeyDown { get { return _keysDown.Count > 0 || _down; } }
-
         #endregion
 
         #region Touches
@@ -98,9 +88,6 @@ namespace UnityEngine
         {
             return _touches[index];
         }
-
-        /// <summary>Kept for code that sets it; has no effect.</summary>
-        public static bool multiTouchEnabled { get { return _multiTouchEnabled; } set { _multiTouchEnabled = value; } }
 
         #endregion
 
@@ -163,7 +150,6 @@ namespace UnityEngine
             _up = false;
             _keysDown.Clear();
             _touches = new Touch[0];
-            _multiTouchEnabled = true;
         }
 
         #endregion

@@ -16,9 +16,6 @@ namespace UnityEngine
 
         #region Members
 
-        /// <summary>The bit mask.</summary>
-        public int value { get { return _mask; } set { _mask = value; } }
-
         /// <summary>Layer number of a built-in layer name, or -1.</summary>
         public static int NameToLayer(string layerName)
         {
@@ -28,12 +25,6 @@ namespace UnityEngine
                     return i;
             }
             return -1;
-        }
-
-        /// <summary>Name of a layer number ("" when unnamed).</summary>
-        public static string LayerToName(int layer)
-        {
-            return layer >= 0 && layer < _names.Length ? _names[layer] : "";
         }
 
         /// <summary>Mask as int.</summary>

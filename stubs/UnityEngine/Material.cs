@@ -26,15 +26,13 @@ namespace UnityEngine
     }
 
     /// <summary>
-    /// Material (Unity API): holds float, colour and texture properties by name; nothing is drawn.
+    /// Material (Unity API): holds float and texture properties by name; nothing is drawn.
     /// </summary>
     public class Material : Object
     {
         #region Fields
 
-        private Shader _shader;
         private readonly Dictionary<string, float> _floats = new Dictionary<string, float>();
-        private readonly Dictionary<string, Color> _colors = new Dictionary<string, Color>();
         private readonly Dictionary<string, Texture> _textures = new Dictionary<string, Texture>();
 
         #endregion
@@ -44,7 +42,6 @@ namespace UnityEngine
         /// <summary>Creates a material using a shader.</summary>
         public Material(Shader shader)
         {
-            _shader = shader;
             if (shader != null)
                 name = shader.name;
         }
@@ -52,10 +49,8 @@ namespace UnityEngine
         /// <summary>Copies another material.</summary>
         public Material(Material source)
         {
-            _shader = source._shader;
             name = source.name;
             _floats = new Dictionary<string, float>(source._floats);
-            _colors = new Dictionary<string, Color>(source._colors);
             _textures = new Dictionary<string, Texture>(source._textures);
         }
 
@@ -63,14 +58,8 @@ namespace UnityEngine
 
         #region Properties
 
-        /// <summary>The shader.</summary>
-        public Shader shader { get { return _shader; } set { _shader = value; } }
-
         /// <summary>Texture "_MainTex" (null until set).</summary>
         public Texture mainTexture { get { return GetTexture("_MainTex"); } set { SetTexture("_MainTex", value); } }
-
-        /// <summary>Colour "_Color" (white until set).</summary>
-        public Color color { get { return GetColor("_Color"); } set { SetColor("_Color", value); } }
 
         #endregion
 
@@ -80,26 +69,6 @@ namespace UnityEngine
         public void SetFloat(string name, float value)
         {
             _floats[name] = value;
-        }
-
-        /// <summary>Reads a float property (0 when unset).</summary>
-        public float GetFloat(string name)
-        {
-            float value;
-            return _floats.TryGetValue(name, out value) ? value : 0f;
-        }
-
-        /// <summary>Sets a colour property.</summary>
-        public void SetColor(string name, Color value)
-        {
-            _colors[name] = value;
-        }
-
-        /// <summary>Reads a colour property (white when unset).</summary>
-        public Color GetColor(string name)
-        {
-            Color value;
-            return _colors.TryGetValue(name, out value) ? value : Color.white;
         }
 
         /// <summary>Sets a texture property.</summary>
@@ -113,12 +82,6 @@ namespace UnityEngine
         {
             Texture value;
             return _textures.TryGetValue(name, out value) ? value : null;
-        }
-
-        /// <summary>True when the property was set.</summary>
-        public bool HasProperty(string name)
-        {
-            return _floats.ContainsKey(name) || _colors.ContainsKey(name) || _textures.ContainsKey(name);
         }
 
         /// <inheritdoc/>

@@ -72,14 +72,6 @@ namespace UnityEngine
             }
         }
 
-        /// <summary>Stops a coroutine.</summary>
-        public void StopCoroutine(Coroutine routine)
-        {
-            if (routine == null)
-                throw new NullReferenceException("routine is null");
-            routine.Stop();
-        }
-
         /// <summary>Stops every coroutine of this script.</summary>
         public void StopAllCoroutines()
         {
@@ -88,16 +80,6 @@ namespace UnityEngine
                 if ((object)coroutine._owner == this)
                     coroutine.Stop();
             }
-        }
-
-        #endregion
-
-        #region Static helpers
-
-        /// <summary>Same as Debug.Log.</summary>
-        public static void print(object message)
-        {
-            Debug.Log(message);
         }
 
         #endregion

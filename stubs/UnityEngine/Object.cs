@@ -55,12 +55,6 @@ namespace UnityEngine
             _name = value;
         }
 
-        /// <summary>Unique id of this object.</summary>
-        public int GetInstanceID()
-        {
-            return _instanceId;
-        }
-
         #endregion
 
         #region Destroy
@@ -71,24 +65,13 @@ namespace UnityEngine
         /// </summary>
         public static void Destroy(Object obj)
         {
-            EngineStub.QueueDestroy(obj, 0f);
-        }
-
-        /// <summary>Destroys the object after t seconds of game time (at the end of that frame).</summary>
-        public static void Destroy(Object obj, float t)
-        {
-            EngineStub.QueueDestroy(obj, t);
+            EngineStub.QueueDestroy(obj);
         }
 
         /// <summary>Destroys the object at once (OnDisable and OnDestroy run inside the call).</summary>
         public static void DestroyImmediate(Object obj)
         {
             DestroyNow(obj);
-        }
-
-        /// <summary>No-op: there is only one scene.</summary>
-        public static void DontDestroyOnLoad(Object target)
-        {
         }
 
         /// <summary>Destroys an object now: GameObjects with their children, components alone, assets by flag.</summary>
@@ -128,43 +111,7 @@ namespace UnityEngine
         /// </summary>
         public static T Instantiate<T>(T original) where T : Object
         {
-            return (T)EngineCloner.Instantiate(original, null, false, false, null, null);
-        }
-
-        /// <summary>Clones an object as a child of parent, keeping the original's local position.</summary>
-        public static T Instantiate<T>(T original, Transform parent) where T : Object
-        {
-            return (T)EngineCloner.Instantiate(original, parent, true, false, null, null);
-        }
-
-        /// <summary>Clones an object as a child of parent, keeping the world pose when worldPositionStays.</summary>
-        public static T Instantiate<T>(T original, Transform parent, bool worldPositionStays) where T : Object
-        {
-            return (T)EngineCloner.Instantiate(original, parent, true, worldPositionStays, null, null);
-        }
-
-        /// <summary>Clones an object at a world position and rotation.</summary>
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object
-        {
-            return (T)EngineCloner.Instantiate(original, null, false, false, position, rotation);
-        }
-
-        /// <summary>Clones an object at a world position and rotation, under parent.</summary>
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object
-        {
-            return (T)EngineCloner.Instantiate(original, parent, true, false, position, rotation);
-        }
-
-        /// <summary>Clones an object (untyped form).</summary>
-        public static Object Instantiate(Object original)
-        {
-            return EngineCloner.Instantiate(original, null, false, false, null, null);
-        }
-
-        /// <summary>Clones an object at a world position and rotation (untyped form).</summary>
-        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
-        {
-            return EngineCloner.Instantiate(original, null, false, false, position, rotation);
+            return (T)EngineCloner.Instantiate(original);
         }
 
         /// <summary>Shallow copy used to clone plain assets (materials, textures...).</summary>

@@ -30,19 +30,6 @@ namespace UnityEngine
             return _values.TryGetValue(key, out value) && value is int ? (int)value : defaultValue;
         }
 
-        /// <summary>Stores a float.</summary>
-        public static void SetFloat(string key, float value)
-        {
-            _values[key] = value;
-        }
-
-        /// <summary>Reads a float (defaultValue when missing).</summary>
-        public static float GetFloat(string key, float defaultValue = 0f)
-        {
-            object value;
-            return _values.TryGetValue(key, out value) && value is float ? (float)value : defaultValue;
-        }
-
         /// <summary>Stores a string.</summary>
         public static void SetString(string key, string value)
         {
@@ -56,27 +43,10 @@ namespace UnityEngine
             return _values.TryGetValue(key, out value) && value is string ? (string)value : defaultValue;
         }
 
-        /// <summary>True when the key is stored.</summary>
-        public static bool HasKey(string key)
-        {
-            return _values.ContainsKey(key);
-        }
-
-        /// <summary>Removes a key.</summary>
-        public static void DeleteKey(string key)
-        {
-            _values.Remove(key);
-        }
-
         /// <summary>Removes every key.</summary>
         public static void DeleteAll()
         {
             _values.Clear();
-        }
-
-        /// <summary>No-op (everything is in memory).</summary>
-        public static void Save()
-        {
         }
 
         #endregion

@@ -28,21 +28,6 @@ namespace UnityEngine
             _height = height;
         }
 
-        /// <summary>Creates a rectangle from its minimum corner and size.</summary>
-        public Rect(Vector2 position, Vector2 size)
-            : this(position.x, position.y, size.x, size.y)
-        {
-        }
-
-        /// <summary>The rectangle (0, 0, 0, 0).</summary>
-        public static Rect zero { get { return new Rect(0f, 0f, 0f, 0f); } }
-
-        /// <summary>Rectangle from its minimum and maximum coordinates.</summary>
-        public static Rect MinMaxRect(float xmin, float ymin, float xmax, float ymax)
-        {
-            return new Rect(xmin, ymin, xmax - xmin, ymax - ymin);
-        }
-
         #endregion
 
         #region Properties
@@ -71,24 +56,12 @@ namespace UnityEngine
         /// <summary>Maximum y.</summary>
         public float yMax { get { return _y + _height; } set { _height = value - _y; } }
 
-        /// <summary>Minimum corner.</summary>
-        public Vector2 position { get { return new Vector2(_x, _y); } set { _x = value.x; _y = value.y; } }
-
-        /// <summary>Width and height.</summary>
-        public Vector2 size { get { return new Vector2(_width, _height); } set { _width = value.x; _height = value.y; } }
-
         /// <summary>Centre point.</summary>
         public Vector2 center
         {
             get { return new Vector2(_x + _width / 2f, _y + _height / 2f); }
             set { _x = value.x - _width / 2f; _y = value.y - _height / 2f; }
         }
-
-        /// <summary>Minimum corner.</summary>
-        public Vector2 min { get { return new Vector2(xMin, yMin); } }
-
-        /// <summary>Maximum corner.</summary>
-        public Vector2 max { get { return new Vector2(xMax, yMax); } }
 
         #endregion
 
@@ -104,12 +77,6 @@ namespace UnityEngine
         public bool Contains(Vector3 point)
         {
             return Contains(new Vector2(point.x, point.y));
-        }
-
-        /// <summary>True when the two rectangles overlap.</summary>
-        public bool Overlaps(Rect other)
-        {
-            return other.xMax > xMin && other.xMin < xMax && other.yMax > yMin && other.yMin < yMax;
         }
 
         #endregion

@@ -3,21 +3,17 @@
 namespace UnityEngine
 {
     /// <summary>
-    /// Something that draws (Unity API). Holds its enabled flag and material only.
+    /// Something that draws (Unity API). Holds its material only.
     /// </summary>
     public class Renderer : Component
     {
         #region Fields
 
-        private bool _enabled = true;
         private Material _material;
 
         #endregion
 
         #region Members
-
-        /// <summary>Whether it draws.</summary>
-        public bool enabled { get { return _enabled; } set { _enabled = value; } }
 
         /// <summary>The renderer's own material (made on first use).</summary>
         public Material material
@@ -30,9 +26,6 @@ namespace UnityEngine
             }
             set { _material = value; }
         }
-
-        /// <summary>Same as <see cref="material"/> here.</summary>
-        public Material sharedMaterial { get { return material; } set { _material = value; } }
 
         #endregion
     }
@@ -52,7 +45,6 @@ namespace UnityEngine
         #region Fields
 
         private Color _color = Color.white;
-        private Sprite _sprite;
 
         #endregion
 
@@ -60,9 +52,6 @@ namespace UnityEngine
 
         /// <summary>Tint colour.</summary>
         public Color color { get { return _color; } set { _color = value; } }
-
-        /// <summary>The sprite drawn.</summary>
-        public Sprite sprite { get { return _sprite; } set { _sprite = value; } }
 
         #endregion
     }

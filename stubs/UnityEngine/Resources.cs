@@ -49,12 +49,6 @@ namespace UnityEngine
             return Load(path, typeof(T)) as T;
         }
 
-        /// <summary>Loads whatever is at path: a registered prefab, else a text asset, else null.</summary>
-        public static Object Load(string path)
-        {
-            return Load(path, typeof(Object));
-        }
-
         /// <summary>Loads the asset of the given type at path (see the class summary).</summary>
         public static Object Load(string path, Type systemTypeInstance)
         {
@@ -96,22 +90,6 @@ namespace UnityEngine
             if (type == typeof(Font))
                 return Cached("builtin-font:" + path, () => new Font(Path.GetFileNameWithoutExtension(path)));
             return Load(path, type);
-        }
-
-        /// <summary>A built-in asset of type T.</summary>
-        public static T GetBuiltinResource<T>(string path) where T : Object
-        {
-            return GetBuiltinResource(typeof(T), path) as T;
-        }
-
-        /// <summary>Forgets a loaded asset (the next Load makes a new one).</summary>
-        public static void UnloadAsset(Object assetToUnload)
-        {
-            foreach (KeyValuePair<string, Object> pair in new List<KeyValuePair<string, Object>>(_loaded))
-            {
-                if (ReferenceEquals(pair.Value, assetToUnload))
-                    _loaded.Remove(pair.Key);
-            }
         }
 
         /// <summary>Nothing to free; returns a finished operation.</summary>

@@ -11,11 +11,6 @@ namespace UnityEngine
     {
         #region Construction
 
-        /// <summary>Creates the object; use CreateInstance rather than this.</summary>
-        public ScriptableObject()
-        {
-        }
-
         /// <summary>Creates an instance of T (Awake and OnEnable run inside the call).</summary>
         public static T CreateInstance<T>() where T : ScriptableObject
         {

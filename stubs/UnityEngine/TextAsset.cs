@@ -16,12 +16,6 @@ namespace UnityEngine
 
         #region Construction
 
-        /// <summary>An empty text asset.</summary>
-        public TextAsset()
-            : this("")
-        {
-        }
-
         /// <summary>A text asset holding the text.</summary>
         public TextAsset(string text)
             : this(Encoding.UTF8.GetBytes(text ?? ""))
@@ -47,9 +41,6 @@ namespace UnityEngine
                 return s.Length > 0 && s[0] == '\uFEFF' ? s.Substring(1) : s;
             }
         }
-
-        /// <summary>The raw content.</summary>
-        public byte[] bytes { get { return (byte[])_bytes.Clone(); } }
 
         /// <summary>The text.</summary>
         public override string ToString()

@@ -35,12 +35,6 @@ namespace UnityEngine
         /// <summary>Scaled seconds since the scene was loaded (= time; the scene loads at start).</summary>
         public static float timeSinceLevelLoad { get { return (float)_time; } }
 
-        /// <summary>Unscaled seconds since start.</summary>
-        public static float unscaledTime { get { return (float)_unscaledTime; } }
-
-        /// <summary>Unscaled seconds since start (simulated, not the wall clock).</summary>
-        public static float realtimeSinceStartup { get { return (float)_unscaledTime; } }
-
         /// <summary>Speed of game time: 1 normal, 0 paused.</summary>
         public static float timeScale { get { return _timeScale; } set { _timeScale = value < 0f ? 0f : value; } }
 

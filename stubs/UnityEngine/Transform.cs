@@ -92,15 +92,6 @@ namespace UnityEngine
             get { return (object)_parent == null ? _localScale : Vector3.Scale(_parent.lossyScale, _localScale); }
         }
 
-        /// <summary>World direction of local +x.</summary>
-        public Vector3 right { get { return rotation * Vector3.right; } }
-
-        /// <summary>World direction of local +y.</summary>
-        public Vector3 up { get { return rotation * Vector3.up; } }
-
-        /// <summary>World direction of local +z.</summary>
-        public Vector3 forward { get { return rotation * Vector3.forward; } }
-
         /// <summary>Local point to world.</summary>
         public Vector3 TransformPoint(Vector3 point)
         {
@@ -114,30 +105,6 @@ namespace UnityEngine
             Vector3 inParent = (object)_parent == null ? point : _parent.InverseTransformPoint(point);
             Vector3 unrotated = Quaternion.Inverse(_localRotation) * (inParent - _localPosition);
             return DivideSafe(unrotated, _localScale);
-        }
-
-        /// <summary>Local direction to world (rotation only).</summary>
-        public Vector3 TransformDirection(Vector3 direction)
-        {
-            return rotation * direction;
-        }
-
-        /// <summary>World direction to local (rotation only).</summary>
-        public Vector3 InverseTransformDirection(Vector3 direction)
-        {
-            return Quaternion.Inverse(rotation) * direction;
-        }
-
-        /// <summary>Local vector to world (rotation and scale).</summary>
-        public Vector3 TransformVector(Vector3 vector)
-        {
-            return TransformPoint(vector) - TransformPoint(Vector3.zero);
-        }
-
-        /// <summary>Moves the transform, in local axes by default (Space.Self) as Unity does.</summary>
-        public void Translate(Vector3 translation)
-        {
-            position = position + TransformDirection(translation);
         }
 
         private bool IsParentChainUnrotated()
@@ -166,12 +133,6 @@ namespace UnityEngine
         {
             get { return _parent; }
             set { SetParent(value, true); }
-        }
-
-        /// <summary>Sets the parent, keeping the world pose.</summary>
-        public void SetParent(Transform parent)
-        {
-            SetParent(parent, true);
         }
 
         /// <summary>Sets the parent; with worldPositionStays the world pose is kept, otherwise the local values.</summary>
@@ -251,43 +212,6 @@ namespace UnityEngine
             return _children[index];
         }
 
-        /// <summary>Sibling index under the parent.</summary>
-        public int GetSiblingIndex()
-        {
-            return (object)_parent == null ? 0 : _parent._children.IndexOf(this);
-        }
-
-        /// <summary>Moves this transform to the end of its parent's children.</summary>
-        public void SetAsLastSibling()
-        {
-            if ((object)_parent == null)
-                return;
-            _parent._children.RemoveAll(t => ReferenceEquals(t, this));
-            _parent._children.Add(this);
-        }
-
-        /// <summary>Child (active or not) by name, or by a "child/grandchild" path; null when missing.</summary>
-        public Transform Find(string n)
-        {
-            Transform current = this;
-            foreach (string part in n.Split('/'))
-            {
-                Transform next = null;
-                foreach (Transform child in current._children)
-                {
-                    if (child.name == part)
-                    {
-                        next = child;
-                        break;
-                    }
-                }
-                if ((object)next == null)
-                    return null;
-                current = next;
-            }
-            return current;
-        }
-
         /// <summary>True when this is parent or one of its descendants.</summary>
         public bool IsChildOf(Transform parent)
         {
@@ -297,13 +221,6 @@ namespace UnityEngine
                     return true;
             }
             return false;
-        }
-
-        /// <summary>Unparents every child (each keeps its world pose).</summary>
-        public void DetachChildren()
-        {
-            foreach (Transform child in _children.ToArray())
-                child.SetParent(null, true);
         }
 
         /// <summary>Enumerates the children (a copy, so destroying while enumerating is safe).</summary>

@@ -41,15 +41,6 @@ namespace UnityEngine
         /// <summary>(0, 1).</summary>
         public static Vector2 up { get { return new Vector2(0f, 1f); } }
 
-        /// <summary>(0, -1).</summary>
-        public static Vector2 down { get { return new Vector2(0f, -1f); } }
-
-        /// <summary>(-1, 0).</summary>
-        public static Vector2 left { get { return new Vector2(-1f, 0f); } }
-
-        /// <summary>(1, 0).</summary>
-        public static Vector2 right { get { return new Vector2(1f, 0f); } }
-
         #endregion
 
         #region Properties
@@ -70,29 +61,9 @@ namespace UnityEngine
             }
         }
 
-        /// <summary>Component by index (0 = x, 1 = y).</summary>
-        public float this[int index]
-        {
-            get { return index == 0 ? x : index == 1 ? y : throw new IndexOutOfRangeException("Invalid Vector2 index!"); }
-            set { if (index == 0) x = value; else if (index == 1) y = value; else throw new IndexOutOfRangeException("Invalid Vector2 index!"); }
-        }
-
         #endregion
 
         #region Methods
-
-        /// <summary>Sets both components.</summary>
-        public void Set(float newX, float newY)
-        {
-            x = newX;
-            y = newY;
-        }
-
-        /// <summary>Makes this vector length 1 (or zero).</summary>
-        public void Normalize()
-        {
-            this = normalized;
-        }
 
         /// <summary>Distance between two points.</summary>
         public static float Distance(Vector2 a, Vector2 b)
@@ -114,29 +85,6 @@ namespace UnityEngine
                 return 0f;
             float dot = Mathf.Clamp(Dot(from, to) / denominator, -1f, 1f);
             return (float)Math.Acos(dot) * Mathf.Rad2Deg;
-        }
-
-        /// <summary>Linear interpolation, t clamped to 0..1.</summary>
-        public static Vector2 Lerp(Vector2 a, Vector2 b, float t)
-        {
-            t = Mathf.Clamp01(t);
-            return new Vector2(a.x + (b.x - a.x) * t, a.y + (b.y - a.y) * t);
-        }
-
-        /// <summary>Component-wise product.</summary>
-        public static Vector2 Scale(Vector2 a, Vector2 b)
-        {
-            return new Vector2(a.x * b.x, a.y * b.y);
-        }
-
-        /// <summary>Moves current towards target by at most maxDistanceDelta.</summary>
-        public static Vector2 MoveTowards(Vector2 current, Vector2 target, float maxDistanceDelta)
-        {
-            Vector2 delta = target - current;
-            float distance = delta.magnitude;
-            if (distance <= maxDistanceDelta || distance == 0f)
-                return target;
-            return current + delta / distance * maxDistanceDelta;
         }
 
         #endregion

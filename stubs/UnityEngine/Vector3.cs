@@ -50,24 +50,6 @@ namespace UnityEngine
         /// <summary>(1, 1, 1).</summary>
         public static Vector3 one { get { return new Vector3(1f, 1f, 1f); } }
 
-        /// <summary>(0, 1, 0).</summary>
-        public static Vector3 up { get { return new Vector3(0f, 1f, 0f); } }
-
-        /// <summary>(0, -1, 0).</summary>
-        public static Vector3 down { get { return new Vector3(0f, -1f, 0f); } }
-
-        /// <summary>(-1, 0, 0).</summary>
-        public static Vector3 left { get { return new Vector3(-1f, 0f, 0f); } }
-
-        /// <summary>(1, 0, 0).</summary>
-        public static Vector3 right { get { return new Vector3(1f, 0f, 0f); } }
-
-        /// <summary>(0, 0, 1).</summary>
-        public static Vector3 forward { get { return new Vector3(0f, 0f, 1f); } }
-
-        /// <summary>(0, 0, -1).</summary>
-        public static Vector3 back { get { return new Vector3(0f, 0f, -1f); } }
-
         #endregion
 
         #region Properties
@@ -88,76 +70,9 @@ namespace UnityEngine
             }
         }
 
-        /// <summary>Component by index (0 = x, 1 = y, 2 = z).</summary>
-        public float this[int index]
-        {
-            get
-            {
-                switch (index)
-                {
-                    case 0: return x;
-                    case 1: return y;
-                    case 2: return z;
-                    default: throw new IndexOutOfRangeException("Invalid Vector3 index!");
-                }
-            }
-            set
-            {
-                switch (index)
-                {
-                    case 0: x = value; break;
-                    case 1: y = value; break;
-                    case 2: z = value; break;
-                    default: throw new IndexOutOfRangeException("Invalid Vector3 index!");
-                }
-            }
-        }
-
         #endregion
 
         #region Methods
-
-        /// <summary>Sets all components.</summary>
-        public void Set(float newX, float newY, float newZ)
-        {
-            x = newX;
-            y = newY;
-            z = newZ;
-        }
-
-        /// <summary>Makes this vector length 1 (or zero).</summary>
-        public void Normalize()
-        {
-            this = normalized;
-        }
-
-        /// <summary>Distance between two points.</summary>
-        public static float Distance(Vector3 a, Vector3 b)
-        {
-            return (a - b).magnitude;
-        }
-
-        /// <summary>Dot product.</summary>
-        public static float Dot(Vector3 lhs, Vector3 rhs)
-        {
-            return lhs.x * rhs.x + lhs.y * rhs.y + lhs.z * rhs.z;
-        }
-
-        /// <summary>Cross product.</summary>
-        public static Vector3 Cross(Vector3 lhs, Vector3 rhs)
-        {
-            return new Vector3(lhs.y * rhs.z - lhs.z * rhs.y, lhs.z * rhs.x - lhs.x * rhs.z, lhs.x * rhs.y - lhs.y * rhs.x);
-        }
-
-        /// <summary>Unsigned angle in degrees (0..180) between two vectors; 0 when either is zero.</summary>
-        public static float Angle(Vector3 from, Vector3 to)
-        {
-            float denominator = (float)Math.Sqrt(from.sqrMagnitude * to.sqrMagnitude);
-            if (denominator < 1e-15f)
-                return 0f;
-            float dot = Mathf.Clamp(Dot(from, to) / denominator, -1f, 1f);
-            return (float)Math.Acos(dot) * Mathf.Rad2Deg;
-        }
 
         /// <summary>Linear interpolation, t clamped to 0..1.</summary>
         public static Vector3 Lerp(Vector3 a, Vector3 b, float t)
@@ -169,16 +84,6 @@ namespace UnityEngine
         public static Vector3 LerpUnclamped(Vector3 a, Vector3 b, float t)
         {
             return new Vector3(a.x + (b.x - a.x) * t, a.y + (b.y - a.y) * t, a.z + (b.z - a.z) * t);
-        }
-
-        /// <summary>Moves current towards target by at most maxDistanceDelta.</summary>
-        public static Vector3 MoveTowards(Vector3 current, Vector3 target, float maxDistanceDelta)
-        {
-            Vector3 delta = target - current;
-            float distance = delta.magnitude;
-            if (distance <= maxDistanceDelta || distance == 0f)
-                return target;
-            return current + delta / distance * maxDistanceDelta;
         }
 
         /// <summary>Component-wise product.</summary>

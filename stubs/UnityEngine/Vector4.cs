@@ -43,21 +43,8 @@ namespace UnityEngine
         /// <summary>(0, 0, 0, 0).</summary>
         public static Vector4 zero { get { return new Vector4(0f, 0f, 0f, 0f); } }
 
-        /// <summary>(1, 1, 1, 1).</summary>
-        public static Vector4 one { get { return new Vector4(1f, 1f, 1f, 1f); } }
-
         /// <summary>Squared length.</summary>
         public float sqrMagnitude { get { return x * x + y * y + z * z + w * w; } }
-
-        /// <summary>Length.</summary>
-        public float magnitude { get { return (float)Math.Sqrt(sqrMagnitude); } }
-
-        /// <summary>Linear interpolation, t clamped to 0..1.</summary>
-        public static Vector4 Lerp(Vector4 a, Vector4 b, float t)
-        {
-            t = Mathf.Clamp01(t);
-            return a + (b - a) * t;
-        }
 
         #endregion
 
