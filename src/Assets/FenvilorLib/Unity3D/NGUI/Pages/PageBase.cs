@@ -81,22 +81,13 @@ namespace Assets.FenvilorLib.Unity3D.NGUI.Pages
         #region Popups
 
         /// <summary>
-        /// Shows a popup made from the prefab (a plain one when the prefab is null) over this page and puts it
-        /// on the navigation stack; going back closes it.
+        /// Shows a popup made from the prefab over this page and puts it on the navigation stack; going back
+        /// closes it.
         /// </summary>
         public SimpleImagePopUpBase CreateSimpleImagePopUp(GameObject prefab)
         {
-            GameObject popupObject;
-            if (prefab != null)
-            {
-                popupObject = NGUITools.AddChild(gameObject, prefab);
-                popupObject.SetActive(true);
-            }
-            else
-            {
-                popupObject = new GameObject("SimpleImagePopUp");
-                popupObject.transform.parent = transform;
-            }
+            var popupObject = NGUITools.AddChild(gameObject, prefab);
+            popupObject.SetActive(true);
             var popup = popupObject.GetComponent<SimpleImagePopUpBase>();
             if (popup == null)
             {
