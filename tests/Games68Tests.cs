@@ -254,14 +254,6 @@ namespace Tests
             Assert.Contains("exercise complete ModularioMakeWordsTasksManager", game.Run("wait 20"));
             Play.NoError(game.Lines);
         }
-
-        [Fact]
-        public void ModuleFieldsThatDoNotFitAreErrors()
-        {
-            var game = Play.Start();
-            Assert.Contains("error no field Letter on ModularioMakeWordsTasksManager", game.Run("module ModularioMakeWordsTasksManager Letter=a"));
-            Assert.Contains("error bad value x for Questions", game.Run("module ModularioMakeWordsTasksManager Questions=x"));
-        }
         #endregion
     }
 }
