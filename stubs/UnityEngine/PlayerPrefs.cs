@@ -11,8 +11,8 @@ namespace UnityEngine
     /// <summary>
     /// Saved key/value settings (Unity API), kept in memory; EngineStub.Reset clears them. A key holds one type:
     /// reading it as another type gives the default. After <see cref="KeepInFile"/> they are also kept in a file:
-    /// one line a key, "TYPE KEY VALUE" (TYPE int or string), with a backslash, a line feed, a carriage return and
-    /// a space in KEY or VALUE written as \\, \n, \r and \s.
+    /// one line a key, "TYPE KEY VALUE" (TYPE int or string), with a backslash and a line feed in VALUE written
+    /// as \\ and \n.
     /// </summary>
     public static class PlayerPrefs
     {
@@ -38,9 +38,9 @@ namespace UnityEngine
             }
             foreach (string line in File.ReadAllLines(path))
             {
-                string[] parts = line.Split(' ');
+                string[] parts = line.Split(new[] { ' ' }, 3);
                 string value = Unescape(parts[2]);
-                _values[Unescape(parts[1])] = parts[0] == "int"
+                _values[parts[1]] = parts[0] == "int"
                     ? (object)int.Parse(value, CultureInfo.InvariantCulture)
                     : value;
             }
@@ -64,22 +64,18 @@ namespace UnityEngine
             if (_path != null)
             {
                 File.WriteAllLines(_path, _values.Select(pair => (pair.Value is int ? "int " : "string ")
-                    + Escape(pair.Key) + " " + Escape(Convert.ToString(pair.Value, CultureInfo.InvariantCulture))));
+                    + pair.Key + " " + Escape(Convert.ToString(pair.Value, CultureInfo.InvariantCulture))));
             }
         }
 
         private static string Escape(string text)
         {
-            return text.Replace("\\", "\\\\").Replace("\n", "\\n").Replace("\r", "\\r").Replace(" ", "\\s");
+            return text.Replace("\\", "\\\\").Replace("\n", "\\n");
         }
 
         private static string Unescape(string text)
         {
-            return Regex.Replace(text, @"\\(.)", m =>
-            {
-                string c = m.Groups[1].Value;
-                return c == "n" ? "\n" : c == "r" ? "\r" : c == "s" ? " " : c;
-            });
+            return Regex.Replace(text, @"\\(.)", m => m.Groups[1].Value == "n" ? "\n" : m.Groups[1].Value);
         }
 
         #endregion
@@ -99,19 +95,6 @@ namespace UnityEngine
             return _values.TryGetValue(key, out value) && value is int ? (int)value : defaultValue;
         }
 
-        /// <summary>Stores a float.</summary>
-        public static void SetFloat(string key, float value)
-        {
-            _values[key] = value;
-        }
-
-        /// <summary>Reads a float (defaultValue when missing).</summary>
-        public static float GetFloat(string key, float defaultValue = 0f)
-        {
-            object value;
-            return _values.TryGetValue(key, out value) && value is float ? (float)value : defaultValue;
-        }
-
         /// <summary>Stores a string.</summary>
         public static void SetString(string key, string value)
         {
@@ -123,29 +106,6 @@ namespace UnityEngine
         {
             object value;
             return _values.TryGetValue(key, out value) && value is string ? (string)value : defaultValue;
-        }
-
-        /// <summary>True when the key is stored.</summary>
-        public static bool HasKey(string key)
-        {
-            return _values.ContainsKey(key);
-        }
-
-        /// <summary>Removes a key.</summary>
-        public static void DeleteKey(string key)
-        {
-            _values.Remove(key);
-        }
-
-        /// <summary>Removes every key.</summary>
-        public static void DeleteAll()
-        {
-            _values.Clear();
-        }
-
-        /// <summary>No-op (everything is in memory).</summary>
-        public static void Save()
-        {
         }
 
         #endregion
