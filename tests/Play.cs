@@ -38,7 +38,7 @@ namespace Tests
             return game.Run("tap PlayButton", "wait 10", "tap _platformButtons0", "wait 1", "tap DoneButton", "wait 6");
         }
 
-        /// <summary>Saved options of a player who has used the game for four hours and has chosen float "1".</summary>
+        /// <summary>Saved options of a player who has used the game for four hours.</summary>
         public static void UsedFourHours()
         {
             phonics.Scripts.Application.AppOptions.FirstStartTime = DateTime.UtcNow.AddHours(-4);
