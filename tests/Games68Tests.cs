@@ -128,6 +128,21 @@ namespace Tests
         }
 
         [Fact]
+        public void RisingBubbleSlowsItsDriftAwayFromItsColumn()
+        {
+            var game = Open("PopLetterBubblesPageButton");
+            var bubble = game.Find(game.Run("wait 6", "show").Last(l => l.StartsWith("  Bubble")).Trim()).transform;
+            var x = new List<float>();
+            for (var i = 0; i < 3; i++)
+            {
+                x.Add(bubble.localPosition.x);
+                game.Run("wait 1");
+            }
+            // The pull back toward the column it started in takes more of the sideways speed each second.
+            Assert.True(System.Math.Abs(x[2] - x[1]) < System.Math.Abs(x[1] - x[0]) - 0.01f);
+        }
+
+        [Fact]
         public void TwelvePopsEndTheRoundBeforeTheBottle()
         {
             var game = Open("PopLetterBubblesPageButton", new Dictionary<string, object> { { "BubbleFactory.correctRateDEBUG", 10 } });

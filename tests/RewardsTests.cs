@@ -74,6 +74,18 @@ namespace Tests
         }
 
         [Fact]
+        public void StickerWithOnlyItsTopOnTheFloatGoesOn()
+        {
+            var game = Win("[]");
+            var sticker = game.Find("decorationboat_flag");
+            var corners = sticker.GetComponent<NGUI.Scripts.UI.UISprite>().worldCorners;
+            // The centre a quarter of the sticker's height below the float's attaching area (y -150).
+            var target = game.Find("_currentPlatform").transform.TransformPoint(new Vector3(0f, -150f)) - new Vector3(0f, (corners[1].y - corners[0].y) / 4f);
+            var move = Camera.main.WorldToScreenPoint(target) - Camera.main.WorldToScreenPoint(sticker.transform.position);
+            Assert.Contains("sound Sounds/Rewards/drop_item", game.Run("swipe decorationboat_flag " + (int)move.x + " " + (int)move.y, "wait 1"));
+        }
+
+        [Fact]
         public void StickerMovedOnTheFloatReturnsToItsNewPlace()
         {
             var game = Win("[]");

@@ -40,7 +40,8 @@ namespace phonics.Scripts.Pages
             {
                 // When Stand is not assigned in the inspector, it is found by name on the first
                 // frame, and its rest position is captured then.
-                Stand = GameObject.Find("Stand").transform;
+                GameObject stand = GameObject.Find("Stand");
+                Stand = stand != null ? stand.transform : null;
                 if (Stand == null)
                 {
                     UnityEngine.Debug.LogError("I can't find Stand object");
@@ -241,8 +242,8 @@ namespace phonics.Scripts.Pages
                 Table.transform.localEulerAngles = (Vector3)value;
             };
 
-            // Only the stop method clears this storyboard; calling the hint again overwrites the
-            // reference without destroying the earlier one.
+            // Showing the hint again first stops and destroys the earlier storyboard.
+            StopTurnCubeHandHint();
             _turnCubeStoryboard = gameObject.AddComponent<Storyboard>();
             _turnCubeStoryboard.Children.Add(cubeRotateRightAnimation);
             _turnCubeStoryboard.Children.Add(cubeRotateLeftAnimation);

@@ -356,6 +356,7 @@ namespace phonics.Scripts.Pages
             var model = new DecorationModel(decoration.Model.Id, decoration.transform.localPosition, RewardsDataManager.Instance.GetNextDepth(), RewardsDataManager.Instance.DemoActivityId);
             RewardsDataManager.Instance.AttachDecoration(decoration.Model.Id, decoration.transform.localPosition);
             NewAttachedDecoration(model);
+            _proposedDecorations.Remove(decoration);
             Destroy(decoration.gameObject);
         }
 

@@ -176,8 +176,9 @@ namespace phonics.Scripts.Pages
             imageButtonSimple.NormalSpriteName          = "button_pause_normal";
             imageButtonSimple.PressedSpriteName         = "button_pause_pressed";
             imageButtonSimple.TargetUiSprite.spriteName = "button_pause_normal";
-            // Restarts the drain loop that PauseGame stopped.
-            Application.AppMediaPlayer.PlaySoundEffect("bubbles/identify_sounds_bottle_drain", false, true, 0.6f);
+            // Restarts the drain loop that PauseGame stopped, if a round is running.
+            if (EnablePopLetterBubbles)
+                Application.AppMediaPlayer.PlaySoundEffect("bubbles/identify_sounds_bottle_drain", false, true, 0.6f);
         }
 
         private void PauseGame()

@@ -211,17 +211,14 @@ namespace phonics.Scripts.Pages
             //Added cheat corner buttons to activate debug buttons.
             if (UnityEngine.Application.isMobilePlatform)
             {
-		        // Exactly four simultaneous touches are required, and each one must lie inside
-		        // some corner rectangle.
+		        // Exactly four simultaneous touches are required, and each corner rectangle must
+		        // hold one of them.
 		        if(UnityEngine.Input.touchCount == 4)
                 {
                     bool allCornersPressed = true;
-                    foreach (Touch touch in UnityEngine.Input.touches)
+                    foreach (Rect corner in _cornerCoordinates)
                     {
-                        // A zero Rect is the default that FirstOrDefault returns, meaning no
-                        // corner contains the touch. Four touches all in the same corner also pass
-                        // this check.
-                        if (_cornerCoordinates.FirstOrDefault(c => c.Contains(touch.position)) == new Rect(0, 0, 0, 0))
+                        if (!UnityEngine.Input.touches.Any(touch => corner.Contains(touch.position)))
                         {
                            allCornersPressed = false;
                         }

@@ -32,11 +32,16 @@ namespace phonics.Scripts.Pages.MakeWords
             position.y = BottomYPosition;
             transform.localPosition = position;
 
-            // Snapping down stops the applause sound and frames along with the move.
+            // Snapping down stops the applause sound and frames along with the move and the
+            // pending 2-second timer.
             StopSpriteAnimation();
             if (_moveAnimation != null)
             {
                 Destroy(_moveAnimation);
+            }
+            if (_downTimer != null)
+            {
+                Destroy(_downTimer);
             }
         }
 

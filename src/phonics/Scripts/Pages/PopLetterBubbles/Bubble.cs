@@ -205,14 +205,14 @@ namespace phonics.Scripts.Pages.PopLetterBubbles
             // Acceleration points back toward the start column, so the bubble swings around
             // StartPosition.x.
             var xAcceleration = XAcceleration * (startPosition.x < StartPosition.x ? -1 : 1); 
-            var resultXAcceleration = _resultSpeed.x + _timerAfterCollision > 0 ? 0: xAcceleration * deltaTime;
+            var resultXAcceleration = Speed.x + (_timerAfterCollision > 0 ? 0: xAcceleration * deltaTime);
 
             // Horizontal step uses constant acceleration: v·dt + a·dt²/2.
             float deltaX = (float)(_resultSpeed.x * deltaTime + xAcceleration * deltaTime * deltaTime / 2.0); 
 
 
             var resultPosition = new Vector3(startPosition.x + deltaX, startPosition.y + deltaY);
-            _resultSpeed.x = resultXAcceleration;
+            Speed.x = resultXAcceleration;
 
             // Stops once the bottom edge of the background passes YEndPosition; the last position
             // is not applied.

@@ -204,7 +204,7 @@ namespace phonics.Scripts.Pages.PopLetterBubbles
             var amplitude = MinAmplitude + _random.Next(MaxAmplitude - MinAmplitude);
             // The centre is chosen so the full swing of ±amplitude plus half the bubble width
             // stays inside the screen minus the side margins.
-            var startPositionX = amplitude + bubble.Background.width * 0.5f - screenWidth * 0.5f + (float)_random.NextDouble() * (screenWidth * (1 - MarginLeftRight * 2) - 2 * amplitude - bubble.Background.width);
+            var startPositionX = screenWidth * MarginLeftRight + amplitude + bubble.Background.width * 0.5f - screenWidth * 0.5f + (float)_random.NextDouble() * (screenWidth * (1 - MarginLeftRight * 2) - 2 * amplitude - bubble.Background.width);
             // Starts one bubble width below the screen bottom, out of view.
             var startPositionY = -screenHeight * 0.5f - bubble.Background.width;
             var startPosition = new Vector2(startPositionX, startPositionY);

@@ -83,7 +83,7 @@ namespace phonics.Scripts.Pages.Rewards
         public Vector2[] GetTargetPoints() {
             var targetPoints = new Vector2[2];
             float width = _sprite.worldCorners[3].x - _sprite.worldCorners[0].x;
-            targetPoints[0] = new Vector2(_sprite.worldCorners[0].x+0.5f*width, _sprite.worldCorners[3].y);
+            targetPoints[0] = new Vector2(_sprite.worldCorners[0].x+0.5f*width, _sprite.worldCorners[1].y);
             targetPoints[1] = new Vector2(transform.position.x, transform.position.y);
             return targetPoints;
         }
@@ -95,8 +95,9 @@ namespace phonics.Scripts.Pages.Rewards
             if (isDown)
             {
                 // The current depth is saved on press, so release brings back whatever depth the
-                // item had.
-                _usualDepth = _sprite.depth;
+                // item had; the raised depth of an item still animating back is not kept.
+                if (_sprite.depth != _dragDepth)
+                    _usualDepth = _sprite.depth;
                 SetDepth(_dragDepth);
             }
             else
