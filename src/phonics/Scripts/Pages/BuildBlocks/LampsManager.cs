@@ -17,29 +17,29 @@ namespace phonics.Scripts.Pages.BuildBlocks
        public void OnLamps(bool showAnimation, Action callback)
        {
 
-           var unlightedLamps = new List<UISprite>();
+           var newlyLitLamps = new List<UISprite>();
            for (int i = 0; i < Lamps.Count; i++)
            {
-                var currentLapm = Lamps[i];
+                var lamp = Lamps[i];
                 // Lamp i is on when i < last unlocked index; an index of 3 lights lamps 0, 1 and
                 // 2.
-                var state = i <= TasksManager.GetIndexLastUnlockedLetter()-1;
+                var isOn = i <= TasksManager.GetIndexLastUnlockedLetter()-1;
                 // Read before OffOnLamp writes, so lamps that were off and now turn on can be
                 // collected for blinking.
-                var stateLapm = IsLampOn(currentLapm);
+                var wasOn = IsLampOn(lamp);
 
 
-                OffOnLamp(currentLapm, state);
+                OffOnLamp(lamp, isOn);
 
-               if (!stateLapm && state)
+               if (!wasOn && isOn)
                {
-                    unlightedLamps.Add(currentLapm);
+                    newlyLitLamps.Add(lamp);
                }
            }
 
            if (showAnimation)
            {
-                AnimateLamps(unlightedLamps, callback);
+                AnimateLamps(newlyLitLamps, callback);
            }
            else
            {
