@@ -78,7 +78,7 @@ namespace phonics.Scripts.Pages.BuildBlocks
                 Destroy(_answerAnimation);
             }
             _answerAnimation = gameObject.AddComponent<Storyboard>();
-            var moveToCenter = new Vector2Animation
+            var moveToStart = new Vector2Animation
             {
                 AutoReverse = false,
                 Duration = TimeSpan.FromMilliseconds(700),
@@ -86,7 +86,7 @@ namespace phonics.Scripts.Pages.BuildBlocks
                 To = StartPosition
             };
 
-            moveToCenter.Tick += (position) => { _localTransform.localPosition = (Vector2)position; };
+            moveToStart.Tick += (position) => { _localTransform.localPosition = (Vector2)position; };
 
             // Tweens Euler x and y to 360; the Vector2 cast sets z to 0 on every tick.
             var animRotating = new Vector2Animation
@@ -97,8 +97,8 @@ namespace phonics.Scripts.Pages.BuildBlocks
                 To = new Vector2(360, 360)
             };
 
-            animRotating.Tick += (position) => { _localTransform.eulerAngles = (Vector2)position; };
-            _answerAnimation.Children.Add(moveToCenter);
+            animRotating.Tick += (angles) => { _localTransform.eulerAngles = (Vector2)angles; };
+            _answerAnimation.Children.Add(moveToStart);
             if(needRotate)
                 _answerAnimation.Children.Add(animRotating);
             _answerAnimation.Begin();
