@@ -195,9 +195,9 @@ namespace phonics.Scripts.Pages.BuildBlocks
 
         public void DownDepthAnswers()
         {
-            foreach (var answer1 in Answers)
+            foreach (var answer in Answers)
             {
-                answer1.Depth = -1;
+                answer.Depth = -1;
             }
         }
 
