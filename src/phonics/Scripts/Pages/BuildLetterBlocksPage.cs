@@ -814,9 +814,9 @@ namespace phonics.Scripts.Pages
         {
             // Only stickers z_1 and z_4 have a separate US-English recording, chosen when the
             // device locale is en-US.
-            bool isSpeexOnActivAnswerName = ActivAnswer.Name == "z_1" || ActivAnswer.Name == "z_4";
+            bool isUsRecordedName = ActivAnswer.Name == "z_1" || ActivAnswer.Name == "z_4";
             bool isEnUsLocale = _nativePlugin.Language() == "en" && _nativePlugin.Country() == "US";
-            bool hasUsVersion = isSpeexOnActivAnswerName && isEnUsLocale;
+            bool hasUsVersion = isUsRecordedName && isEnUsLocale;
             return ActivAnswer.Name + (hasUsVersion ? "_US" : String.Empty);
         }
 
@@ -927,9 +927,9 @@ namespace phonics.Scripts.Pages
                 if (_lastSoundedItem != soundName || !checkLastSound)
                 {
                     _lastSoundedItem = soundName;
-                    bool isSpeexOnName = soundName == "z_1" || soundName == "z_4";
+                    bool isUsRecordedName = soundName == "z_1" || soundName == "z_4";
                     bool isEnUsLocale = _nativePlugin.Language() == "en" && _nativePlugin.Country() == "US";
-                    bool hasUsVersion = isSpeexOnName && isEnUsLocale;
+                    bool hasUsVersion = isUsRecordedName && isEnUsLocale;
                     if (hasUsVersion)
                     {
                         soundName += "_US";
