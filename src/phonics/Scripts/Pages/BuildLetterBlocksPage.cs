@@ -74,7 +74,7 @@ namespace phonics.Scripts.Pages
         private bool _isFirstRan;
         private DispatcherTimer _answersDelayTimer;
         private bool _allowHookAnswer;
-        private bool _oldCube;
+        private bool _cubeCompleted;
         private bool _isFirstIntro = true;
         private Cube3D _cube3D;
         private string _voiceHintToTurnSoundName;
@@ -245,7 +245,7 @@ namespace phonics.Scripts.Pages
                     // Stickers can be grabbed only after ShowAnswers finishes, which keeps drags
                     // off stickers that are still animating in.
                     _allowHookAnswer = true;
-                    _oldCube = false;
+                    _cubeCompleted = false;
                 });
         }
 
@@ -606,7 +606,7 @@ namespace phonics.Scripts.Pages
             // the lamp and progress animation has finished.
             if (_cube3D.IsUnlocked())
             {
-                _oldCube = true;
+                _cubeCompleted = true;
                 LockRepeatButton();
                 MarkCurrentLetterAsUnlocked();
                 IncreasePassedLevelCount();
@@ -709,15 +709,15 @@ namespace phonics.Scripts.Pages
             delayTimeForLamps.DestroyOnDisable = true;
             delayTimeForLamps.Tick += (sender, args) =>
 {
-    // _oldCube is true only when this cube was just completed. In that case the Next hint hand
+    // _cubeCompleted is true only when this cube was just completed. In that case the Next hint hand
     // starts and the old stickers leave once the progress bar finishes.
-    if (_oldCube)
+    if (_cubeCompleted)
     {
         StartNextButtonHintHand();
     }
     LampsManager.OnLamps(true, () => AnimateUpdateProgressBar(() =>
         {
-            if (_oldCube)
+            if (_cubeCompleted)
             {
                 AnswersManager.AnswersGoAwayAfterDelay();
             }
