@@ -251,8 +251,8 @@ namespace phonics.Scripts.Pages
 
         private bool IsAnswerNearlyCube()
         {
-            const float dx = 0;
-            float dy = Screen.height * 0.12f;
+            const float targetX = 0;
+            float targetY = Screen.height * 0.12f;
             // Converts the sticker's world position to pixels by scaling with half the screen
             // height, then measures its distance from a target point 12% of the screen height
             // above the origin. The drop counts as "near the cube" when that distance is under
@@ -261,8 +261,8 @@ namespace phonics.Scripts.Pages
             Vector3 activAnswerCoordinate = ActivAnswer.transform.position * Screen.height * 0.5f;
             double x = activAnswerCoordinate.x;
             double y = activAnswerCoordinate.y;
-            double delX = dx - x;
-            double delY = dy - y;
+            double delX = targetX - x;
+            double delY = targetY - y;
             Debug.Log("dx:" + delX + " dy:" + delY);
             return (Math.Sqrt(delX * delX + delY * delY)) < (EpsilonAnswerMatch * Screen.height);
         }
