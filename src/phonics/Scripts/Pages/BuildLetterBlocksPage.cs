@@ -299,7 +299,7 @@ namespace phonics.Scripts.Pages
             LampsManager.TasksManager = TasksManager;
             
             AllLetters = new List<string>();
-            for (int charCode = (int)'a'; charCode <= 'z'; charCode++)
+            for (int charCode = 'a'; charCode <= 'z'; charCode++)
             {
                 AllLetters.Add(((Char)charCode).ToString());
             }
@@ -453,8 +453,7 @@ namespace phonics.Scripts.Pages
                 return;
             }
 
-            bool isActivAnswer = ActivAnswer != null;
-            if (isActivAnswer)
+            if (ActivAnswer != null)
             {
                 if (activPointer.Action == PointerActionEnum.Up)
                 {
@@ -486,8 +485,7 @@ namespace phonics.Scripts.Pages
                     // Leaving the region releases the cube, which then snaps to the nearest face.
                     if (CubeTouchRegion.OverlapPoint(Camera.main.ScreenToWorldPoint(activPointer.Position)))
                     {
-                        Vector3 endPosition = activPointer.Position;
-                        float dx = _startPositionActivTouch.x - endPosition.x;
+                        float dx = _startPositionActivTouch.x - activPointer.Position.x;
                         
                         // A horizontal drag across the full screen width maps to 700 degrees of
                         // cube turn. For example, dragging 5% of the width gives 35 degrees.
