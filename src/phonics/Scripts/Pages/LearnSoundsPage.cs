@@ -265,7 +265,7 @@ namespace phonics.Scripts.Pages
 
         private void Calculate3DCameraFieldOfView()
         {
-            var aspect = ((float)Screen.width / (float)Screen.height);
+            var aspect = ((float)Screen.width / Screen.height);
             // A narrower screen gets a wider field of view so the cube fits; e.g. aspect 0.5 gives
             // 70 / 0.5 + 8 = 148, aspect 2 gives 43.
             _cube3D.Camera.fieldOfView = ((70 / aspect) + 8);
@@ -413,8 +413,7 @@ namespace phonics.Scripts.Pages
                     if (CubeTouchRegion.OverlapPoint(Camera.main.ScreenToWorldPoint(p.Position)))
                     {
                         StopRepeatCubeHandHint();
-                        var position = p.Position;
-                        var xDif = StartPositionActivTouch.x - position.x;
+                        var xDif = StartPositionActivTouch.x - p.Position.x;
                         // Drag distance is a share of screen width times RotationCoeff; e.g. a 10%
                         // swipe with 700 gives 70 degrees.
                         var deltaAngle = xDif / Screen.width * RotationCoeff;
