@@ -12,14 +12,14 @@ namespace phonics.Scripts.Pages
         public bool IsEmpty;
         public bool IsUnlocked;
         public Texture ClearTexture;
-        private Texture LoadedTexture;
+        private Texture _loadedTexture;
 
         /// <summary>
         /// The last loaded letter picture is released whenever the face is disabled.
         /// </summary>
         private void OnDisable()
         {
-            EntryPointBase.ResourcesLoader.Unload(LoadedTexture);
+            EntryPointBase.ResourcesLoader.Unload(_loadedTexture);
         }
 
         public void SetForeground(string letter, string nameFormat, string folderForegrounds)
@@ -36,9 +36,9 @@ namespace phonics.Scripts.Pages
             string textureName = folder + faceName;
             // The previous picture is released before the next one loads, so a face holds at most
             // one loaded texture.
-            EntryPointBase.ResourcesLoader.Unload(LoadedTexture);
-            LoadedTexture = EntryPointBase.ResourcesLoader.Load<Texture>(textureName);
-            View.material.SetTexture("_Foreground", LoadedTexture);
+            EntryPointBase.ResourcesLoader.Unload(_loadedTexture);
+            _loadedTexture = EntryPointBase.ResourcesLoader.Load<Texture>(textureName);
+            View.material.SetTexture("_Foreground", _loadedTexture);
         }
 
         public void ClearForeground(string nameFormat, string folderForegrounds)
