@@ -65,19 +65,18 @@ namespace phonics.Scripts.Pages
             _angleStoryboard = gameObject.AddComponent<Storyboard>();
             Transform cubeTransform = Table.transform;
             var initAngleY = cubeTransform.localEulerAngles.y;
-            var fromAngleY = initAngleY;
             // The target is a multiple of 90, but it can be 360 rather than 0, because the Euler
             // angle is read in the 0..360 range.
             var toAngleY = NormalizeAngle(initAngleY, 90);
             // RotationSpeed is milliseconds per degree of travel: with the default 5, a 40 degree
             // turn lasts 200 ms.
-            var duration = TimeSpan.FromMilliseconds(RotationSpeed * Mathf.Abs(toAngleY - fromAngleY));
+            var duration = TimeSpan.FromMilliseconds(RotationSpeed * Mathf.Abs(toAngleY - initAngleY));
 
             var animation = new DoubleAnimation
             {
                 Duration = duration,
                 AutoReverse = false,
-                From = fromAngleY,
+                From = initAngleY,
                 To = toAngleY
             };
 
