@@ -175,8 +175,8 @@ namespace phonics.Scripts.Pages.PopLetterBubbles
 
         public bool IsContainsPoint(Vector3 clickPosition)
         {
-            var bubblePosition = UICamera.mainCamera.ScreenToWorldPoint(clickPosition);
-            return CircleCollider2D.bounds.Contains(bubblePosition);
+            var worldClickPosition = UICamera.mainCamera.ScreenToWorldPoint(clickPosition);
+            return CircleCollider2D.bounds.Contains(worldClickPosition);
         }
 
         private void Update()
@@ -201,18 +201,18 @@ namespace phonics.Scripts.Pages.PopLetterBubbles
             _timerAfterCollision -= deltaTime;
 
             var deltaY = _resultSpeed.y * deltaTime;
-            var startPosition = BubbleLayout.localPosition;
+            var currentPosition = BubbleLayout.localPosition;
             // Acceleration points back toward the start column, so the bubble swings around
             // StartPosition.x.
-            var xAcceleration = XAcceleration * (startPosition.x < StartPosition.x ? -1 : 1); 
-            var resultXAcceleration = Speed.x + (_timerAfterCollision > 0 ? 0: xAcceleration * deltaTime);
+            var xAcceleration = XAcceleration * (currentPosition.x < StartPosition.x ? -1 : 1); 
+            var newXSpeed = Speed.x + (_timerAfterCollision > 0 ? 0: xAcceleration * deltaTime);
 
             // Horizontal step uses constant acceleration: v·dt + a·dt²/2.
             float deltaX = (float)(_resultSpeed.x * deltaTime + xAcceleration * deltaTime * deltaTime / 2.0); 
 
 
-            var resultPosition = new Vector3(startPosition.x + deltaX, startPosition.y + deltaY);
-            Speed.x = resultXAcceleration;
+            var resultPosition = new Vector3(currentPosition.x + deltaX, currentPosition.y + deltaY);
+            Speed.x = newXSpeed;
 
             // Stops once the bottom edge of the background passes YEndPosition; the last position
             // is not applied.
@@ -298,7 +298,7 @@ namespace phonics.Scripts.Pages.PopLetterBubbles
             // of AutoReverse.
             RedWarning.color = Vector4.zero;
 
-            var richAnimation = new DoubleAnimation()
+            var flashAnimation = new DoubleAnimation()
             {
                 Duration = TimeSpan.FromSeconds(0.4),
                 From = 0,
@@ -310,7 +310,7 @@ namespace phonics.Scripts.Pages.PopLetterBubbles
                 }
             };
 
-            richAnimation.Tick += (value) =>
+            flashAnimation.Tick += (value) =>
             {
                 var col = RedWarning.color;
                 col.r = col.a = (float)value;
@@ -319,7 +319,7 @@ namespace phonics.Scripts.Pages.PopLetterBubbles
 
             // Each call adds a new Storyboard component, so repeated errors stack animations.
             var storyboard = gameObject.AddComponent<Storyboard>();
-            storyboard.Children.Add(richAnimation);
+            storyboard.Children.Add(flashAnimation);
             storyboard.Begin();
         }
     }
