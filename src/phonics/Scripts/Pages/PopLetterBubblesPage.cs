@@ -104,7 +104,7 @@ namespace phonics.Scripts.Pages
             // Colour 0 is always used for the first round; later rounds walk the shuffled order.
             _colorNumbers = InitColors();
             ColorIndex = 0;
-            Bottle.SetColor((Color)Bottle.Colors[_colorNumbers[ColorIndex]]);
+            Bottle.SetColor(Bottle.Colors[_colorNumbers[ColorIndex]]);
             Bottle.StopTimerAndAnimation();
             Bottle.SetFullBottle();
             BubbleFactory.BubblesLayout.RemoveAllChild();
@@ -117,14 +117,14 @@ namespace phonics.Scripts.Pages
             base.OnNavigatedToCompleted();
             // The first round starts only after the early intro ends, plus a 500 ms gap; e.g. a 3
             // s intro starts the round at 3.5 s.
-            TimeSpan checkinTime = TasksManager.PlayEarlyIntro();
+            TimeSpan earlyIntroDuration = TasksManager.PlayEarlyIntro();
             // An older timer from a previous visit is removed so that two timers can never each
             // start a round.
             if (_gameRunerTimer != null)
                 Destroy(_gameRunerTimer);
             _gameRunerTimer             = gameObject.AddComponent<DispatcherTimer>();
             _gameRunerTimer.IsLooped    = false;
-            _gameRunerTimer.Interval    = checkinTime + TimeSpan.FromMilliseconds(500);
+            _gameRunerTimer.Interval    = earlyIntroDuration + TimeSpan.FromMilliseconds(500);
             _gameRunerTimer.Tick        += delegate
                                         {
                                             Application.AppMediaPlayer.PlaySoundEffect("bubbles/identify_sounds_bottle_drain", false, true, 0.6f);
@@ -273,18 +273,18 @@ namespace phonics.Scripts.Pages
             // because both use it.
             CurrentLetter = TasksManager.InitCurrentLetter(_isFirstTask);
             TimeSpan gameIntroTime = TimeSpan.FromMilliseconds(2000);
-            TimeSpan checkinTime = TasksManager.PlayIntroForCurrentLetter(CurrentLetter, (int)gameIntroTime.TotalMilliseconds);
+            TimeSpan letterIntroDuration = TasksManager.PlayIntroForCurrentLetter(CurrentLetter, (int)gameIntroTime.TotalMilliseconds);
             if(_isFirstTask)
-                TasksManager.PlayLateIntro(checkinTime + gameIntroTime);
+                TasksManager.PlayLateIntro(letterIntroDuration + gameIntroTime);
             // The repeat button stays locked until the letter intro and the 2 s game intro have
             // both finished.
-            LockAndUnlockRepeatButton(checkinTime + gameIntroTime);
+            LockAndUnlockRepeatButton(letterIntroDuration + gameIntroTime);
             _isFirstTask                    = false;
             BubbleFactory.CorrectAnswer     = CurrentLetter;
             BubbleFactory.IncorrectAnswers  = TasksManager.GetIncorrectAnswers();
             BubbleFactory.ColorIndex        = randomColor;
             BubbleFactory.Run();
-            Bottle.SetColor((Color)Bottle.Colors[randomColor]);
+            Bottle.SetColor(Bottle.Colors[randomColor]);
             Bottle.StartTimer();
         }
 
@@ -318,28 +318,28 @@ namespace phonics.Scripts.Pages
             }
             else if (CountCorrectAnswers == 1)
             {
-                TimeSpan playVoiceForIncorrectAnswerTime = PlayResultVoice(false) + TimeSpan.FromSeconds(0.5);
+                TimeSpan numberVoiceDelay = PlayResultVoice(false) + TimeSpan.FromSeconds(0.5);
                 // The number voice starts after the "you popped" voice plus 0.5 s.
-                Application.AppMediaPlayer.DeferredSoundPlay("numbers/number_" + 1, (int)playVoiceForIncorrectAnswerTime.TotalMilliseconds, false, FinishRound);
+                Application.AppMediaPlayer.DeferredSoundPlay("numbers/number_" + 1, (int)numberVoiceDelay.TotalMilliseconds, false, FinishRound);
             }
             else if (CountCorrectAnswers == 2)
             {
-                TimeSpan playVoiceForIncorrectAnswerTime = PlayResultVoice(false) + TimeSpan.FromSeconds(0.5);
+                TimeSpan numberVoiceDelay = PlayResultVoice(false) + TimeSpan.FromSeconds(0.5);
                 
-                Application.AppMediaPlayer.DeferredSoundPlay("numbers/number_" + 2, (int)playVoiceForIncorrectAnswerTime.TotalMilliseconds, false);
+                Application.AppMediaPlayer.DeferredSoundPlay("numbers/number_" + 2, (int)numberVoiceDelay.TotalMilliseconds, false);
                 // "bubbles" starts at 72% of the number clip, so the two voices overlap a little.
                 Application.AppMediaPlayer.DeferredSoundPlay("Bubbles/bubbles_bubbles",
-                    (int)playVoiceForIncorrectAnswerTime.TotalMilliseconds + (int)(Application.AppMediaPlayer.GetSoundDuration("numbers/number_" + 2).TotalMilliseconds * 0.72f), false, FinishRound);
+                    (int)numberVoiceDelay.TotalMilliseconds + (int)(Application.AppMediaPlayer.GetSoundDuration("numbers/number_" + 2).TotalMilliseconds * 0.72f), false, FinishRound);
             }
             else if (CountCorrectAnswers < MaximumTotalResult)
             {
                 // From 3 up to 11, the praise voice comes first and the number clip is chosen by
                 // count; e.g. 5 plays numbers/number_5.
-                TimeSpan playVoiceForIncorrectAnswerTime = PlayResultVoice(true) + TimeSpan.FromSeconds(0.5);
+                TimeSpan numberVoiceDelay = PlayResultVoice(true) + TimeSpan.FromSeconds(0.5);
                 string soundPath = "numbers/number_" + CountCorrectAnswers;
-                Application.AppMediaPlayer.DeferredSoundPlay(soundPath, (int)playVoiceForIncorrectAnswerTime.TotalMilliseconds, false);
+                Application.AppMediaPlayer.DeferredSoundPlay(soundPath, (int)numberVoiceDelay.TotalMilliseconds, false);
                 Application.AppMediaPlayer.DeferredSoundPlay("Bubbles/bubbles_bubbles",
-                    (int)playVoiceForIncorrectAnswerTime.TotalMilliseconds + (int)(Application.AppMediaPlayer.GetSoundDuration(soundPath).TotalMilliseconds * 0.72f), false, FinishRound);
+                    (int)numberVoiceDelay.TotalMilliseconds + (int)(Application.AppMediaPlayer.GetSoundDuration(soundPath).TotalMilliseconds * 0.72f), false, FinishRound);
             }
             else
             {
@@ -403,8 +403,8 @@ namespace phonics.Scripts.Pages
         protected override void RepeatTask()
         {
             // A zero intro delay, because a repeat plays only the letter prompt.
-            TimeSpan checkinTime = TasksManager.PlayIntroForCurrentLetter(CurrentLetter, 0);
-            LockAndUnlockRepeatButton(checkinTime);
+            TimeSpan letterIntroDuration = TasksManager.PlayIntroForCurrentLetter(CurrentLetter, 0);
+            LockAndUnlockRepeatButton(letterIntroDuration);
         }
 
     }
