@@ -45,8 +45,7 @@ namespace phonics.Scripts.Pages
         public override int GetCurrentLetterIndex()
         {
             var letters = ((LearnSoundsPage)PageBase).AllLetters;
-            var currentLetterIndex = letters.IndexOf(Letter.ToString());
-            return currentLetterIndex;
+            return letters.IndexOf(Letter.ToString());
         }
 
         public override bool NeedShowPrevNextButtons()

@@ -45,8 +45,7 @@ namespace phonics.Scripts.Pages
             _taskIndex++;
             // The modulo wraps past the end: with 3 tasks, index 4 reads task 1. An empty Tasks
             // list fails here.
-            var currentItem = Tasks[_taskIndex % Tasks.Count].CorrectAnswer;
-            return currentItem.ToString();
+            return Tasks[_taskIndex % Tasks.Count].CorrectAnswer.ToString();
         }
 
         public override TimeSpan PlayIntroForCurrentLetter(string currentItem, int delayMilliseconds = 0)

@@ -44,8 +44,7 @@ namespace phonics.Scripts.Pages
             _taskIndex++;
             // The modulo wraps past the end: with 2 tasks, index 2 reads task 0. An empty Tasks
             // list fails here.
-            var currentItem = Tasks[_taskIndex % Tasks.Count].CorrectAnswer;
-            return currentItem;
+            return Tasks[_taskIndex % Tasks.Count].CorrectAnswer;
         }
 
         public override TimeSpan PlayIntroForCurrentLetter(string currentItem, int delayMilliseconds = 0)

@@ -54,10 +54,9 @@ namespace phonics.Scripts.Pages
         {
             // The first task uses the starter letters; later tasks can pick any letter from the
             // range.
-            var currentItem = isFirstTask ?
+            return isFirstTask ?
                 LettersToBeginWith.GetRandomItem() :
                 AllLetters.GetRandomItem();
-            return currentItem;
         }
 
         public virtual TimeSpan PlayIntroForCurrentLetter(string currentItem, int delayMilliseconds = 0)
