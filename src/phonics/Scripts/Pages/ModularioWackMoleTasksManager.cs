@@ -22,15 +22,15 @@ namespace phonics.Scripts.Pages
             LockRepeatButtonAction();
             // A new timer is added on every call; repeated finishes would each complete the
             // exercise.
-            var _autoCompleteTimer = PageBase.gameObject.AddComponent<DispatcherTimer>();
-            _autoCompleteTimer.DestroyOnDisable = true;
+            var autoCompleteTimer = PageBase.gameObject.AddComponent<DispatcherTimer>();
+            autoCompleteTimer.DestroyOnDisable = true;
             // Completion waits 4 seconds so the end of the game stays visible.
-            _autoCompleteTimer.Interval = TimeSpan.FromSeconds(4);
-            _autoCompleteTimer.Tick += (sender, args) =>
+            autoCompleteTimer.Interval = TimeSpan.FromSeconds(4);
+            autoCompleteTimer.Tick += (sender, args) =>
             {
                 CompleteExercise();
             };
-            _autoCompleteTimer.Begin();
+            autoCompleteTimer.Begin();
         }
 
         public override void OnTimeGameFinish()
