@@ -63,8 +63,8 @@ namespace phonics.Scripts.Pages
         [NonSerialized]
         public List<float> ForePlacesXPosition;
 
-        private Vector2 _drugAndDropDelta;
-        private int _indefOfActiveTouch;
+        private Vector2 _dragAndDropDelta;
+        private int _activePointerId;
         private float _scaleCoeff;
         private RepeatHint _nextButtonHintHand;
         // do NOT use original texture to make it possible to native-load the original texture
@@ -180,11 +180,11 @@ namespace phonics.Scripts.Pages
                     HideNextPrevButtons();
                     
                     _activePiece = _lastActivePiece = nearestPiece;
-                    _indefOfActiveTouch = pointer.Id;
+                    _activePointerId = pointer.Id;
                     // Offset between piece and finger is kept so the piece does not jump to centre
                     // on the pointer. For example, a piece at (100,0) grabbed at (90,10) keeps the
                     // delta (10,-10).
-                    _drugAndDropDelta = (Vector2)_activePiece.transform.localPosition - position;
+                    _dragAndDropDelta = (Vector2)_activePiece.transform.localPosition - position;
                     UpPiece(_activePiece);
                 }
             }
@@ -192,7 +192,7 @@ namespace phonics.Scripts.Pages
             {
                 // Only the pointer that picked the piece drives it; the held piece's pointer must
                 // still be reported, otherwise this throws.
-                var activePointer = pointers.FirstOrDefault(p => p.Id == _indefOfActiveTouch);
+                var activePointer = pointers.FirstOrDefault(p => p.Id == _activePointerId);
 
                 if (activePointer == null)
                     throw new ArgumentNullException("activePointer", "Active pointer is null.");
@@ -203,7 +203,7 @@ namespace phonics.Scripts.Pages
                     return;
                 }
                 
-                _activePiece.MoveTo(GetScaledCentredPosition(activePointer) + _drugAndDropDelta, _scaleCoeff);
+                _activePiece.MoveTo(GetScaledCentredPosition(activePointer) + _dragAndDropDelta, _scaleCoeff);
                 
                 // A piece snaps as soon as it is dragged near its own slot; there is no drop step.
                 if (_activePiece.IsNearly(_activePiece.TargetPosition))
@@ -288,10 +288,10 @@ namespace phonics.Scripts.Pages
         /// </summary>
         private void PlayLettersSequentually(Action callback)
         {
-            const float defaultBreakBeforeCommentFaster = 0.5f;
-            const float defaultBreakBetweenComments = 0.4f;
+            const float breakBeforeFirstLetter = 0.5f;
+            const float breakBetweenLetters = 0.4f;
             
-            float durationWithBreak = defaultBreakBeforeCommentFaster;
+            float durationWithBreak = breakBeforeFirstLetter;
             for (int i = 0; i < Pieces.Count; i++)
             {
                 // Pieces are indexed in word order, so CurrentWord must have at least Pieces.Count
@@ -301,7 +301,7 @@ namespace phonics.Scripts.Pages
                     Pieces[i].AnimateEnlarge(delay);
                 Application.AppMediaPlayer.DeferredSoundPlay(soundPath, delay);
                 durationWithBreak += (float)Application.AppMediaPlayer.GetSoundDuration(soundPath).TotalSeconds + 
-                    defaultBreakBetweenComments;
+                    breakBetweenLetters;
             };
             var dispatcherTimer = gameObject.AddComponent<DispatcherTimer>();
             dispatcherTimer.DestroyOnDisable = true;
