@@ -95,7 +95,7 @@ namespace phonics.Scripts.Pages.MakeWords
             var place = NGUITools.AddSprite(placesLayout, View.atlas, string.Format(PlaceSpriteNameFormat, _type));
             place.name = "Place" + _letter;
             place.depth = 1;
-            place.transform.localPosition = (Vector3)position;
+            place.transform.localPosition = position;
             TargetPosition = position;
         }
 
@@ -147,7 +147,7 @@ namespace phonics.Scripts.Pages.MakeWords
         /// </summary>
         public bool IsNearly(Vector2 position)
         {
-            return Vector2.Distance((Vector2)transform.localPosition, position) < NearDistance;
+            return Vector2.Distance(transform.localPosition, position) < NearDistance;
         }
 
         /// <summary>
@@ -160,7 +160,7 @@ namespace phonics.Scripts.Pages.MakeWords
             var animation = new Vector3Animation
             {
                 From = transform.localPosition,
-                To = (Vector3)TargetPosition,
+                To = TargetPosition,
                 Duration = TimeSpan.FromSeconds(SnapDurationSeconds)
             };
             animation.Tick += value => transform.localPosition = (Vector3)value;
