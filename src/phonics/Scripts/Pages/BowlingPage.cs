@@ -270,13 +270,13 @@ namespace phonics.Scripts.Pages
             // Perpendicular distance from the ball centre to the swipe line: start-to-ball
             // distance times the sine of the angle between the two directions.
             var dist = Vector2.Distance(StartManipulationPosition, bp) * Mathf.Sin(Mathf.Deg2Rad * Vector2.Angle(stB, stE));
-            var startDist = Vector2.Distance(bp, startPosition) < r;
-            var endDist = Vector2.Distance(bp, endPosition) < r;
-            var distLineAngle = dist < r && Vector2.Angle(stB, stE) < 90 && Vector2.Angle(bE, stE) < 90;
+            var startsOnBall = Vector2.Distance(bp, startPosition) < r;
+            var endsOnBall = Vector2.Distance(bp, endPosition) < r;
+            var passesByBall = dist < r && Vector2.Angle(stB, stE) < 90 && Vector2.Angle(bE, stE) < 90;
             // True when the swipe points into the lower half-plane; such swipes are refused.
-            var angle = Vector2.Angle(-Vector2.up, stE) < 90;
+            var pointsDown = Vector2.Angle(-Vector2.up, stE) < 90;
             var d = Vector2.Distance(startPosition, endPosition);
-            return (startDist || endDist || distLineAngle) && d > r/2 && !angle;
+            return (startsOnBall || endsOnBall || passesByBall) && d > r/2 && !pointsDown;
         }
 
         private bool TapAllowed(Vector2 startPosition, Vector2 endPosition)
