@@ -32,7 +32,7 @@ namespace phonics.Scripts.Pages
 
         public List<Ball> BallsFromBox = new List<Ball>();
         public List<BallTargetPosition> TargetPositions = new List<BallTargetPosition>();
-        private List<Card> _currectCards = new List<Card>();
+        private List<Card> _currentCards = new List<Card>();
         public List<Card> AllCards = new List<Card>();
 
         public List<Answer> Answers = new List<Answer>();
@@ -450,7 +450,7 @@ namespace phonics.Scripts.Pages
         {
             // Cards are taken from highest depth down, skipping the passed ones, so the count of
             // passed levels picks the card; past the end this is null.
-            CurrentCard = _currectCards.OrderByDescending(c => c.Depth).Skip(PassedLevelsCount).FirstOrDefault();
+            CurrentCard = _currentCards.OrderByDescending(c => c.Depth).Skip(PassedLevelsCount).FirstOrDefault();
         }
 
         private void InitCards()
@@ -458,10 +458,10 @@ namespace phonics.Scripts.Pages
             // Only cards not yet passed are shown; with 5 questions and 2 passed, 3 cards get
             // depths 2, 1 and 0.
             int left = TasksManager.QuestionsCount() - PassedLevelsCount;
-            _currectCards = AllCards.Take(TasksManager.QuestionsCount()).ToList();
+            _currentCards = AllCards.Take(TasksManager.QuestionsCount()).ToList();
             foreach (var card in AllCards)
             {
-                if (!_currectCards.Contains(card))
+                if (!_currentCards.Contains(card))
                 {
                     card.gameObject.SetActive(false);
                 }
@@ -469,13 +469,13 @@ namespace phonics.Scripts.Pages
             int depth = left - 1;
             for (var i = 0; i < left; i++)
             {
-                TasksManager.PrepareCard(_currectCards[i], depth - i);
-                _currectCards[i].MoveToStartPosition();
-                _currectCards[i].gameObject.SetActive(true);
+                TasksManager.PrepareCard(_currentCards[i], depth - i);
+                _currentCards[i].MoveToStartPosition();
+                _currentCards[i].gameObject.SetActive(true);
             }
-            for (var i = left; i < _currectCards.Count; i++)
+            for (var i = left; i < _currentCards.Count; i++)
             {
-                _currectCards[i].gameObject.SetActive(false);
+                _currentCards[i].gameObject.SetActive(false);
             }
         }
 
@@ -503,7 +503,7 @@ namespace phonics.Scripts.Pages
 
         private void CancelAllAnimations()
         {
-            foreach (var card in _currectCards)
+            foreach (var card in _currentCards)
             {
                 card.CancelAnimations();
             }
