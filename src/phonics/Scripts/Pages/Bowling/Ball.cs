@@ -85,9 +85,9 @@ namespace phonics.Scripts.Pages.Bowling
         /// </summary>
         public void AnimateTo(BallTargetPosition target, float timeFactor, Action callback)
         {
-            Vector3 ef = Design.transform.localEulerAngles;
-            ef.z = target.BallAngle;
-            Design.transform.localEulerAngles = ef;
+            Vector3 designAngles = Design.transform.localEulerAngles;
+            designAngles.z = target.BallAngle;
+            Design.transform.localEulerAngles = designAngles;
 
             if (_moveAnimation != null)
             {
