@@ -76,15 +76,15 @@ namespace phonics.Scripts.Pages {
             // Default wait of 1.7 s; it becomes 3.75 s when a new checkmark zooms in.
             var delay = TimeSpan.FromSeconds(1.7f);
             foreach (var button in StripGamesButtons.Items) {
-                var button1 = button as GameButton;
+                var gameButton = button as GameButton;
                 // Only a checkmark that was hidden before, for a newly arrived bonus, is animated;
                 // others are shown or hidden at once.
-                if (RewardsDataManager.Instance.IsDecorationForActivityInstalled(button1.TargetType) && button1.CheckmarkWasInactive && newBonusArrived) {
-                    delay = button1.AnimateCheckmarkAndGetDuration();
-                } else if (RewardsDataManager.Instance.IsDecorationForActivityInstalled(button1.TargetType)) {
-                    button1.ShowCheckmark();
+                if (RewardsDataManager.Instance.IsDecorationForActivityInstalled(gameButton.TargetType) && gameButton.CheckmarkWasInactive && newBonusArrived) {
+                    delay = gameButton.AnimateCheckmarkAndGetDuration();
+                } else if (RewardsDataManager.Instance.IsDecorationForActivityInstalled(gameButton.TargetType)) {
+                    gameButton.ShowCheckmark();
                 } else {
-                    button1.HideCheckmark();
+                    gameButton.HideCheckmark();
                 }
             }
             if (!wait) {
@@ -96,11 +96,11 @@ namespace phonics.Scripts.Pages {
         private IEnumerator HighlightButtonMenu(TimeSpan delay) {
             GameButton buttonToHighlight = null;
             foreach (var button in StripGamesButtons.Items) {
-                var button1 = button as GameButton;
+                var gameButton = button as GameButton;
                 // The first button with no target page, or the one for ActivityToHighlight, gets
                 // the highlight.
-                if (button1.TargetType == null || button1.TargetType == RewardsDataManager.Instance.ActivityToHighlight) {
-                    buttonToHighlight = button1;
+                if (gameButton.TargetType == null || gameButton.TargetType == RewardsDataManager.Instance.ActivityToHighlight) {
+                    buttonToHighlight = gameButton;
                     break;
                 }
             }
