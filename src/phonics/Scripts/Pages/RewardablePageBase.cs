@@ -260,12 +260,12 @@ namespace phonics.Scripts.Pages
         /// Locks for the sum of the sound lengths plus 500 ms between each pair; e.g. sounds of 1 s
         /// and 2 s give 3.5 s.
         /// </summary>
-        protected void LockAndUnlockRepeatButton(params string[] soundName)
+        protected void LockAndUnlockRepeatButton(params string[] soundNames)
         {
             double delayDuration = 0;
-            foreach (string soundName1 in soundName)
+            foreach (string soundName in soundNames)
             {
-                delayDuration += EntryPointBase.MediaPlayer.GetSoundDuration(soundName1).TotalMilliseconds + 500;
+                delayDuration += EntryPointBase.MediaPlayer.GetSoundDuration(soundName).TotalMilliseconds + 500;
             }
             delayDuration -= 500;
             LockAndUnlockRepeatButton(TimeSpan.FromMilliseconds(delayDuration));
