@@ -80,11 +80,11 @@ namespace phonics.Scripts
                 // Map order decides priority, so with stickers "1" and "2" attached the result is
                 // BuildLetterBlocksPage's successor, PopLetterBubblesPage.
                 var allActivityIds = _activityTypesToIndexesMap.Select(item => item.Value).ToList();
-                var attachedDecorations = CurrentPlatform.AttachedDecorations.Select(item => item.ActivityId).ToList();
+                var attachedActivityIds = CurrentPlatform.AttachedDecorations.Select(item => item.ActivityId).ToList();
 
                 foreach (var activityId in allActivityIds)
                 {
-                    if (!attachedDecorations.Contains(activityId))
+                    if (!attachedActivityIds.Contains(activityId))
                     {
                         var foundItem = _activityTypesToIndexesMap.FirstOrDefault(item => item.Value == activityId);
                         return foundItem.Key;    
@@ -102,8 +102,8 @@ namespace phonics.Scripts
                 return false;
             }
             // The indexer throws for an activity type that is not in the map.
-            var decorationId = _activityTypesToIndexesMap[activityType];
-            return CurrentPlatform.IsDecorationAttached(decorationId);
+            var activityId = _activityTypesToIndexesMap[activityType];
+            return CurrentPlatform.IsDecorationAttached(activityId);
         }
 
         /// <summary>
@@ -254,17 +254,17 @@ namespace phonics.Scripts
         private void SaveCurrentPlatform()
         {
             var rewardsJsonList = JSONArray.Parse(Application.AppOptions.Rewards_Decorations);
-            var account = rewardsJsonList.FirstOrDefault(p => p.Obj["id"].Str == CurrentPlatform.Id);
-            if (account == null)
+            var savedPlatform = rewardsJsonList.FirstOrDefault(p => p.Obj["id"].Str == CurrentPlatform.Id);
+            if (savedPlatform == null)
             {
                 rewardsJsonList.Add(new JSONObject
                 {
                     {"id", CurrentPlatform.Id},
                     {"decorations", new JSONArray()}
                 });
-                // Looked up again so account refers to the element held inside the list that gets
-                // serialized.
-                account = rewardsJsonList.FirstOrDefault(p => p.Obj["id"].Str == CurrentPlatform.Id);
+                // Looked up again so savedPlatform refers to the element held inside the list that
+                // gets serialized.
+                savedPlatform = rewardsJsonList.FirstOrDefault(p => p.Obj["id"].Str == CurrentPlatform.Id);
             }
 
             var decorations = new JSONArray();
@@ -280,7 +280,7 @@ namespace phonics.Scripts
                 decorations.Add(decoration);
             }
 
-            account.Obj["decorations"].Array = decorations;
+            savedPlatform.Obj["decorations"].Array = decorations;
             Application.AppOptions.Rewards_Decorations = rewardsJsonList.ToString();
         }
 
