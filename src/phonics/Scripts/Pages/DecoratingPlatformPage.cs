@@ -250,22 +250,22 @@ namespace phonics.Scripts.Pages
 
         private void NewProposedDecoration(DecorationModel decoration)
         {
-            var newThing = Instantiate(DecorationPrefab);
-            newThing.transform.parent = _selectionPanel.transform;
-            newThing.name = "decoration" + decoration.Id;
+            var item = Instantiate(DecorationPrefab);
+            item.transform.parent = _selectionPanel.transform;
+            item.name = "decoration" + decoration.Id;
 
             // don't drag when restarted and current pitch is decorated
-            newThing.EnableDrag = !CurrentDecorationAttached;
+            item.EnableDrag = !CurrentDecorationAttached;
 
-            newThing.Init(decoration, _currentDecorationsAtlas, 0.78f, 5);
+            item.Init(decoration, _currentDecorationsAtlas, 0.78f, 5);
 
-            newThing.TouchBegan += delegate
+            item.TouchBegan += delegate
             {
                 StopDecorationCombineHint();
                 Application.AppMediaPlayer.PlaySoundEffect("Rewards/drag_item", false);
             };
 
-            newThing.TouchEnded += delegate(object sender, EventArgs args)
+            item.TouchEnded += delegate(object sender, EventArgs args)
             {
                 // Touches that end while the hand hint is dragging the item are ignored, so the
                 // scripted drag never attaches a decoration.
@@ -274,7 +274,7 @@ namespace phonics.Scripts.Pages
                     return;
                 }
 
-                var isDecorationOutsideSelectionPanel = !_selectionPanel.GetComponent<NGUI.Scripts.Internal.UIWidget>().CalculateBounds().Contains(newThing.transform.localPosition);
+                var isDecorationOutsideSelectionPanel = !_selectionPanel.GetComponent<NGUI.Scripts.Internal.UIWidget>().CalculateBounds().Contains(item.transform.localPosition);
                 if (isDecorationOutsideSelectionPanel)
                 {
                     // After the last decoration is placed the reminder hint runs without a voice.
@@ -289,7 +289,7 @@ namespace phonics.Scripts.Pages
 
                 TryToAttach(sender, args);
             };
-            newThing.DragBegan += delegate(object sender, EventArgs args)
+            item.DragBegan += delegate(object sender, EventArgs args)
             {
                 // Only the dragged item stays enabled, so two stickers cannot be dragged at once.
                 BlockProposedDecorations(sender);
@@ -299,7 +299,7 @@ namespace phonics.Scripts.Pages
                     StopDecorationCombineHint();
                 }
             };
-            _proposedDecorations.Add(newThing);
+            _proposedDecorations.Add(item);
         }
 
         private void TryToAttach(object sender, EventArgs eventArgs)
@@ -371,17 +371,17 @@ namespace phonics.Scripts.Pages
 
         private void NewAttachedDecoration(DecorationModel decoration)
         {
-            var newThing = Instantiate(DecorationPrefab);
-            newThing.transform.parent = _currentPlatform.transform;
-            newThing.name = "decoration" + decoration.Id;
+            var item = Instantiate(DecorationPrefab);
+            item.transform.parent = _currentPlatform.transform;
+            item.name = "decoration" + decoration.Id;
 
-            newThing.Init(decoration, _currentDecorationsAtlas, 1f, 0);
+            item.Init(decoration, _currentDecorationsAtlas, 1f, 0);
 
-            newThing.TouchBegan += delegate
+            item.TouchBegan += delegate
             {
                 Application.AppMediaPlayer.PlaySoundEffect("Rewards/drag_item", false);
             };
-            newThing.TouchEnded += TryMoving;
+            item.TouchEnded += TryMoving;
         }
 
         private void TryMoving(object sender, EventArgs eventArgs)
