@@ -351,8 +351,8 @@ namespace phonics.Scripts.Pages
         {
             decoration.transform.parent = _currentPlatform.transform;
             // The model is built before the manager attaches the item and with the demo id as it
-            // was before line 296 clears it; the dragged copy is destroyed once the attached copy
-            // exists.
+            // was before TryToAttach clears it; the dragged copy is destroyed once the attached
+            // copy exists.
             var model = new DecorationModel(decoration.Model.Id, decoration.transform.localPosition, RewardsDataManager.Instance.GetNextDepth(), RewardsDataManager.Instance.DemoActivityId);
             RewardsDataManager.Instance.AttachDecoration(decoration.Model.Id, decoration.transform.localPosition);
             NewAttachedDecoration(model);
