@@ -124,7 +124,7 @@ namespace phonics.Scripts.Pages.Rewards
             {
                 Duration = TimeSpan.FromSeconds(0.7),
                 From = transform.localPosition,
-                To = (Vector3)_initialPosition
+                To = _initialPosition
             };
             animation.Tick += value => { transform.localPosition = (Vector3) value; };
             var storyboard = gameObject.AddComponent<Storyboard>();
