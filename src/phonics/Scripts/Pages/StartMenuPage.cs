@@ -59,8 +59,7 @@ namespace phonics.Scripts.Pages
             //background init        
             if(Background.mainTexture == null)
             {           
-                var tex = EntryPointBase.ResourcesLoader.Load<Texture>(BackgroundPath);
-                Background.mainTexture = tex;
+                Background.mainTexture = EntryPointBase.ResourcesLoader.Load<Texture>(BackgroundPath);
             }
         }
 
