@@ -79,8 +79,8 @@ namespace phonics.Scripts.Pages.Rewards {
         /// Matches on ActivityId, not on decoration Id, so this asks whether the activity has
         /// already earned a decoration on this platform.
         /// </summary>
-        public bool IsDecorationAttached(string id) {
-            return AttachedDecorations != null && AttachedDecorations.FirstOrDefault(item => item.ActivityId == id) != null;
+        public bool IsDecorationAttached(string activityId) {
+            return AttachedDecorations != null && AttachedDecorations.FirstOrDefault(item => item.ActivityId == activityId) != null;
         }
 
         public void ClearAttachedDecorations() {
