@@ -70,8 +70,7 @@ namespace phonics.Scripts.Pages.FerrisWheel
             // styles.
             StopAnimateText();
             Kid.gameObject.SetActive(false);
-            String _ = prefix + CorrectLetter;
-            Debug.Log("$$$ " + _);
+            Debug.Log("$$$ " + prefix + CorrectLetter);
             IsSolved = false;
         }
 
@@ -104,10 +103,9 @@ namespace phonics.Scripts.Pages.FerrisWheel
                 To = 1.5f,
                 Duration = duration
             };
-            scaleAnimation.Tick += (Object s) =>
+            scaleAnimation.Tick += (Object value) =>
             {
-                Single value = (Single) s;
-                Letter.transform.parent.transform.localScale = Vector2.one * value;
+                Letter.transform.parent.transform.localScale = Vector2.one * (Single) value;
             };
 
             var colorAnimation = new Vector4Animation
