@@ -113,19 +113,19 @@ namespace phonics.Scripts.Pages
         {
             Application.AppMediaPlayer.PlaySoundEffect("identify_vowels/identify_vowels_water_gun_fire_CORRECTED", false);
             Vector2 currentPosition = WaterGun.transform.localPosition;
-            var duckNearly = GetDuckNearly(currentPosition);
-            if (duckNearly == null)
+            var nearestDuck = GetNearestDuck(currentPosition);
+            if (nearestDuck == null)
                 return;
 
             // A shot only counts when the gun is within 10 units of the duck horizontally.
             // MoveGunToDuck usually lines it up exactly.
-            var dx = Mathf.Abs(currentPosition.x - duckNearly.transform.localPosition.x);
+            var dx = Mathf.Abs(currentPosition.x - nearestDuck.transform.localPosition.x);
             if (dx > 10f)
             {
                 return;
             }
 
-            if (IsCorrectLetter(duckNearly))
+            if (IsCorrectLetter(nearestDuck))
             {
                 IncreasePassedLevelCount();
                 GameDisplay.DisplayCount = PassedLevelsCount;
@@ -134,7 +134,7 @@ namespace phonics.Scripts.Pages
                 {
                     LockRepeatButton();
                     GameDisplay.UpdateDisplay(TimeSpan.FromSeconds(0.75), true, () => AnimateUpdateProgressBar(null, TimeSpan.FromSeconds(0.5)));
-                    duckNearly.FallAnimation(FinishActivity);
+                    nearestDuck.FallAnimation(FinishActivity);
                     WaterGun.FireAnimation(null);
                 }
                 else
@@ -142,7 +142,7 @@ namespace phonics.Scripts.Pages
                     // Counted before the duck's fall animation, so the duck being hit is still
                     // included. A value of 1 means this hit was the last vowel on screen.
                     var unfallenDuckCount = DuckSet.Ducks.Count(d => ! d.IsDown && IsCorrectLetter(d));
-                    duckNearly.FallAnimation(() => GameDisplay.UpdateDisplay(TimeSpan.FromSeconds(0.75), true, () => AnimateUpdateProgressBar(null, TimeSpan.FromSeconds(0.5))));
+                    nearestDuck.FallAnimation(() => GameDisplay.UpdateDisplay(TimeSpan.FromSeconds(0.75), true, () => AnimateUpdateProgressBar(null, TimeSpan.FromSeconds(0.5))));
 
                     // A new row of ducks is only added after the jet finishes.
                     if (unfallenDuckCount == 1)
@@ -162,25 +162,25 @@ namespace phonics.Scripts.Pages
             }
         }
 
-        private bool IsCorrectLetter(Duck duckNearly)
+        private bool IsCorrectLetter(Duck duck)
         {
             // Only the first character of the duck's letter is checked.
-            return _correctLetters.Contains(duckNearly.Letter[0]);
+            return _correctLetters.Contains(duck.Letter[0]);
         }
 
         private void MoveGunToDuck(Action callback)
         {
             Vector2 currentPosition = WaterGun.transform.localPosition;
-            var duckNearly = GetDuckNearly(currentPosition);
-            if (duckNearly == null)
+            var nearestDuck = GetNearestDuck(currentPosition);
+            if (nearestDuck == null)
                 return;
 
-            var dx = Mathf.Abs(currentPosition.x - duckNearly.transform.localPosition.x);
+            var dx = Mathf.Abs(currentPosition.x - nearestDuck.transform.localPosition.x);
             if (dx > 150f)
                 return;
 
             Application.AppMediaPlayer.PlaySoundEffect("identify_vowels/identify_vowels_water_gun_install", false);
-            WaterGun.AnimateMoveTo(duckNearly.transform.localPosition.x, callback);
+            WaterGun.AnimateMoveTo(nearestDuck.transform.localPosition.x, callback);
         }
 
         private void FinishActivity()
@@ -251,7 +251,7 @@ namespace phonics.Scripts.Pages
             return letters;
         }
 
-        private Duck GetDuckNearly(Vector2 position)
+        private Duck GetNearestDuck(Vector2 position)
         {
             // Returns null when every duck is down or the set is empty. Callers check for null.
             return DuckSet.Ducks
