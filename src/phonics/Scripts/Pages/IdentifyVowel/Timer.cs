@@ -38,15 +38,13 @@ namespace phonics.Scripts.Pages.IdentifyVowel
 
             _timerAnimation = gameObject.AddComponent<Storyboard>();
 
-            var transform = Progress.transform;
-            var x = transform.localPosition.x;
+            var progressTransform = Progress.transform;
+            var x = progressTransform.localPosition.x;
             // The animation always starts from MinYPosition, not from where the bar is now. A
             // timer that was stopped and started again restarts the whole round.
-            var startY = MinYPosition;
-
             var animation = new DoubleAnimation
                 {
-                    From = startY,
+                    From = MinYPosition,
                     To = MaxYPosition,
                     Duration = TimeSpan.FromSeconds(TimeForRound)
                 };
@@ -54,7 +52,7 @@ namespace phonics.Scripts.Pages.IdentifyVowel
                 {
                     // x is read once before the animation starts, so any horizontal move of
                     // Progress during the round is overwritten.
-                    transform.localPosition = new Vector2(x, (float) y);
+                    progressTransform.localPosition = new Vector2(x, (float) y);
                 };
             _timerAnimation.Children.Add(animation);
             _timerAnimation.Completed += (sender, args) =>
