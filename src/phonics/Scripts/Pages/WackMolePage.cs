@@ -35,7 +35,7 @@ namespace phonics.Scripts.Pages
             base.InitPage();
 
             MoleTimer = gameObject.AddComponent<DispatcherTimer>();
-            MoleTimer.Interval = TimeSpan.FromMilliseconds(500);
+            MoleTimer.Interval = _defaultInterval;
             MoleTimer.DestroyOnDisable = false;
             MoleTimer.IsLooped = true;
             MoleTimer.Tick += (sender, args) =>
