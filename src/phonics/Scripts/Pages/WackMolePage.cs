@@ -90,8 +90,8 @@ namespace phonics.Scripts.Pages
 
             // Only idle moles that are not animating can be raised; when every mole is busy (late
             // hits keep moles up longer), this tick raises none.
-            var opentMoles = Moles.Where(m => !m.IsActive && !m.IsAnimationRun).ToList();
-            var randomMole = opentMoles.GetRandomItem();
+            var idleMoles = Moles.Where(m => !m.IsActive && !m.IsAnimationRun).ToList();
+            var randomMole = idleMoles.GetRandomItem();
 
             if (randomMole != null)
                 randomMole.MoveUpAnimation(letter);
