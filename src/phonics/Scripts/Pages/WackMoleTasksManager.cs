@@ -113,7 +113,7 @@ namespace phonics.Scripts.Pages
             WakeMoleTimeGame.HideGameConponents();
             WakeMoleWordGame.HideGameConponents();
             _currentGame.StopMolesTimer();
-            _currentGame.HideInactiveMoles();
+            _currentGame.HideActiveMoles();
         }
 
         public WackMoleGameBase CurrentGame()

@@ -32,9 +32,9 @@ namespace phonics.Scripts.Pages.WackMole
         }
 
         /// <summary>
-        /// Despite the name, this sends down the moles that are currently active.
+        /// Sends down the moles that are currently active.
         /// </summary>
-        public void HideInactiveMoles()
+        public void HideActiveMoles()
         {
             Moles.Where(m => m.IsActive).ToList().ForEach(m => m.MoveDownAnimation());
         }
