@@ -65,7 +65,7 @@ namespace phonics.Scripts.Pages
         protected virtual void PrepareAnswersForTimeGame()
         {
             _incorrectLetters = new List<string>();
-            for (int c = (int) 'a'; c <= (int) 'z'; c++)
+            for (int c = 'a'; c <= 'z'; c++)
             {
                 if (!CorrectLetters.Contains(((char) c).ToString()))
                 {
