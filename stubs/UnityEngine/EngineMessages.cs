@@ -33,7 +33,7 @@ namespace UnityEngine
 
         private const BindingFlags DeclaredInstance = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
         private static readonly Dictionary<Type, MessageSet> _sets = new Dictionary<Type, MessageSet>();
-        private static readonly Dictionary<string, List<MethodInfo>> _sendTargets = new Dictionary<string, List<MethodInfo>>();
+        private static readonly Dictionary<string, List<MethodInfo>> _candidates = new Dictionary<string, List<MethodInfo>>();
 
         #endregion
 
@@ -79,10 +79,10 @@ namespace UnityEngine
         private static List<MethodInfo> Candidates(Type type, string name)
         {
             string key = type.AssemblyQualifiedName + "|" + name;
-            lock (_sendTargets)
+            lock (_candidates)
             {
                 List<MethodInfo> found;
-                if (_sendTargets.TryGetValue(key, out found))
+                if (_candidates.TryGetValue(key, out found))
                     return found;
                 found = new List<MethodInfo>();
                 for (Type t = type; t != null && !IsEngineBase(t); t = t.BaseType)
@@ -93,7 +93,7 @@ namespace UnityEngine
                             found.Add(method);
                     }
                 }
-                _sendTargets[key] = found;
+                _candidates[key] = found;
                 return found;
             }
         }
