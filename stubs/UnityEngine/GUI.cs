@@ -64,7 +64,7 @@ namespace UnityEngine
         /// <summary>A button; true in the frame it is clicked.</summary>
         public static bool Button(Rect position, string text)
         {
-            return Button(position, text, (GUIStyle)"button");
+            return Button(position, text, "button");
         }
 
         /// <summary>A button; true in the frame it is clicked.</summary>
