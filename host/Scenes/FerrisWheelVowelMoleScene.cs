@@ -14,7 +14,7 @@ namespace Host
     /// (the water gun under a row of ducks, the score display) and whack-a-mole (moles, the lamps
     /// timer, the word labels).
     /// </summary>
-    public class Games911Scene : PageScene
+    public class FerrisWheelVowelMoleScene : PageScene
     {
         /// <summary>Radius of the wheel, in screen pixels.</summary>
         private const float WheelRadius = 120f;

@@ -15,7 +15,7 @@ namespace Host
     /// Pop letter bubbles (bubble factory, bottle, bubble prefab), make words (piece prefab,
     /// places, curtain, hands) and bowling (balls, cards, answers, target positions).
     /// </summary>
-    public class Games68Scene : PageScene
+    public class BubblesWordsBowlingScene : PageScene
     {
         public override void Configure(SceneBuilder scene)
         {
