@@ -7,8 +7,8 @@ using Xunit;
 
 namespace Tests
 {
-    /// <summary>Jobs 6-8 (pop letter bubbles, make words, bowling) and their module exercises.</summary>
-    public class Games68Tests
+    /// <summary>Pop letter bubbles, make words and bowling, and their module exercises.</summary>
+    public class BubblesWordsBowlingTests
     {
         #region Helpers
         /// <summary>The full version's game, opened from the select page.</summary>

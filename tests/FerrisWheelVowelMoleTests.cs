@@ -8,8 +8,8 @@ using Xunit;
 
 namespace Tests
 {
-    /// <summary>Jobs 9-11: the Ferris wheel, identify vowel and whack-a-mole.</summary>
-    public class Games911Tests
+    /// <summary>The Ferris wheel, identify vowel and whack-a-mole.</summary>
+    public class FerrisWheelVowelMoleTests
     {
         #region Helpers
         /// <summary>A fresh run of the full version with its float chosen, on the select page.</summary>
@@ -186,15 +186,15 @@ namespace Tests
         #endregion
     }
 
-    /// <summary>Issue 14's part: identify vowel and the whack-a-mole variants as module exercises.</summary>
-    public class Games911ModuleTests
+    /// <summary>Identify vowel and the whack-a-mole variants as module exercises.</summary>
+    public class VowelMoleModuleTests
     {
         [Fact]
         public void IdentifyVowelExerciseAsksTheConfiguredLetters()
         {
             var game = Play.Start();
             var shown = game.Run("module ModularioIdentifyVowelTasksManager CorrectLetters=a IncorrectLetters=b Questions=1", "wait 7", "show");
-            var ducks = Games911Tests.Texts(shown, "Duck").ToList();
+            var ducks = FerrisWheelVowelMoleTests.Texts(shown, "Duck").ToList();
             Assert.Equal(new[] { "a", "b", "b", "b", "b", "b", "b" }, ducks.Select(d => d.Value).OrderBy(v => v));
             var lines = game.Run("drag WaterGun " + ducks.Single(d => d.Value == "a").Key, "wait 5");
             Assert.Contains("exercise complete ModularioIdentifyVowelTasksManager", lines);
@@ -205,9 +205,9 @@ namespace Tests
         {
             var game = Play.Start();
             Assert.Contains("sound Sounds/MakeWords/letters/o", game.Run("module ModularioWackMoleTimeTasksManager CorrectLetter=o IncorrectLetters=x", "wait 6"));
-            var lines = Games911Tests.Whack(game, "o", "exercise complete");
+            var lines = FerrisWheelVowelMoleTests.Whack(game, "o", "exercise complete");
             Assert.Contains("sound Sounds/shared/complement_gotMaximum", lines);
-            Assert.Equal(new[] { "o", "x" }, Games911Tests.Texts(lines, "Moles").Select(m => m.Value).Where(v => v != "").Distinct().OrderBy(v => v));
+            Assert.Equal(new[] { "o", "x" }, FerrisWheelVowelMoleTests.Texts(lines, "Moles").Select(m => m.Value).Where(v => v != "").Distinct().OrderBy(v => v));
             Assert.Single(lines, "exercise complete ModularioWackMoleTimeTasksManager");
         }
 
@@ -217,7 +217,7 @@ namespace Tests
             var game = Play.Start();
             var lines = game.Run("module ModularioWackMoleTimeNumberTasksManager CorrectLetter=7 IncorrectLetters=8", "wait 15", "show", "wait 20");
             Assert.Contains("sound Sounds/Modulario/Numbers/WAM_Count_Number_7", lines);
-            Assert.Equal(new[] { "7", "8" }, Games911Tests.Texts(lines, "Moles").Select(m => m.Value).Where(v => v != "").Distinct().OrderBy(v => v));
+            Assert.Equal(new[] { "7", "8" }, FerrisWheelVowelMoleTests.Texts(lines, "Moles").Select(m => m.Value).Where(v => v != "").Distinct().OrderBy(v => v));
             Assert.Contains("sound Sounds/shared/got0", lines);
             Assert.Contains("exercise complete ModularioWackMoleTimeNumberTasksManager", lines);
         }
@@ -227,7 +227,7 @@ namespace Tests
         {
             var game = Play.Start();
             Assert.Contains("sound Sounds/Modulario/Numbers/WAM_Count_Number_2", game.Run("module ModularioWackMoleCountTasksManager TargetCountOfMoles=2", "wait 6"));
-            var lines = Games911Tests.Whack(game, "", "exercise complete");
+            var lines = FerrisWheelVowelMoleTests.Whack(game, "", "exercise complete");
             Assert.Contains("sound Sounds/Modulario/Numbers/WAM_Count_Number_1", lines);
             Assert.Contains("  MiddleLabel text=\"2\"", lines);
             Assert.DoesNotContain("  MiddleLabel text=\"3\"", lines);
@@ -239,7 +239,7 @@ namespace Tests
         {
             var game = Play.Start();
             var lines = game.Run("module ModularioWackMoleWordTasksManager Words=dog,sun", "wait 6");
-            Assert.Equal(new[] { "dog", "sun" }, Games911Tests.SolveWords(game, 2, lines).OrderBy(w => w));
+            Assert.Equal(new[] { "dog", "sun" }, FerrisWheelVowelMoleTests.SolveWords(game, 2, lines).OrderBy(w => w));
             Assert.Contains("exercise complete ModularioWackMoleWordTasksManager", game.Run("wait 4"));
         }
     }
