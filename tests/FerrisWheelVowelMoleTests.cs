@@ -88,7 +88,7 @@ namespace Tests
         }
         #endregion
 
-        #region Jobs
+        #region Games
         [Fact]
         public void FerrisWheelRightLettersShowKidsAndStarsUntilTheSticker()
         {

@@ -7,8 +7,8 @@ using Options = phonics.Scripts.DataStorage.AppOptions;
 namespace Tests
 {
     /// <summary>
-    /// Jobs 4 and 5, learn sounds and build letter blocks on the letter cube, and the learn
-    /// sounds module exercise (job 14).
+    /// Learn sounds and build letter blocks on the letter cube, and the learn sounds module
+    /// exercise.
     /// </summary>
     public class LetterCubeTests
     {

@@ -8,7 +8,7 @@ using Xunit;
 
 namespace Tests
 {
-    /// <summary>Job 12: a won sticker on the float, the finished float's parade, a new float.</summary>
+    /// <summary>A won sticker on the float, the finished float's parade, a new float.</summary>
     public class RewardsTests
     {
         #region Helpers
@@ -167,7 +167,7 @@ namespace Tests
         }
     }
 
-    /// <summary>Job 13: the more games page.</summary>
+    /// <summary>The more games page.</summary>
     public class MoreGamesTests
     {
         [Fact]
@@ -183,7 +183,7 @@ namespace Tests
         }
     }
 
-    /// <summary>Job 15 and the module starter: the bundles each page or exercise needs.</summary>
+    /// <summary>The module starter and the bundles each page or exercise needs.</summary>
     public class BundleTests
     {
         [Fact]

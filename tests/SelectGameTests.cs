@@ -6,7 +6,7 @@ using Xunit;
 
 namespace Tests
 {
-    /// <summary>Job 3: the select page, its strip of games, checkmarks, highlight, My Floats and the float menu.</summary>
+    /// <summary>The select page, its strip of games, checkmarks, highlight, My Floats and the float menu.</summary>
     public class SelectGameTests
     {
         private static readonly string[] TrainStickers =

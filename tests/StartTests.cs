@@ -7,7 +7,7 @@ using Xunit;
 
 namespace Tests
 {
-    /// <summary>Jobs 1 and 2: the start and the start menu.</summary>
+    /// <summary>The start and the start menu.</summary>
     public class StartTests
     {
         private const string Music = "sound Sounds/Sound effects/main_menu_+_all/main_menu_music";
