@@ -48,9 +48,9 @@ namespace Tests
                 .Select(p => new KeyValuePair<string, string>(p[0], p[1].TrimEnd('"')));
         }
 
-        public static string[] Named(IEnumerable<string> shown, string prefix, Func<string, bool> text)
+        public static string[] Named(IEnumerable<string> shown, string prefix, Func<string, bool> matches)
         {
-            return Texts(shown, prefix).Where(t => text(t.Value)).Select(t => t.Key).ToArray();
+            return Texts(shown, prefix).Where(t => matches(t.Value)).Select(t => t.Key).ToArray();
         }
 
         /// <summary>
